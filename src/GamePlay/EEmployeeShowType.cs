@@ -1,0 +1,9 @@
+namespace GamePlay
+{
+    public enum EEmployeeShowType
+    {
+        EmployeeInfo = 1,
+        JobPlacement,
+        Recruit,
+    }
+}

@@ -1,0 +1,41 @@
+/*
+ * Turns the object every frame so its forward axis points at TargetCamera, using the camera's up
+ * vector in Free mode and world up in LockYAxis mode; nothing moves while no camera is set.
+ */
+using UnityEngine;
+
+
+namespace TFramework
+{
+    /*
+     * 告示牌组件，使UI永远面朝主相机
+     */
+    public class TUIBillboard : MonoBehaviour
+    {
+        public enum BillBoardType
+        {
+            Free,
+            LockYAxis,
+        }
+
+
+        public BillBoardType    Type            = BillBoardType.Free;
+        public Camera           TargetCamera;
+
+
+        void Update()
+        {
+            if (TargetCamera == null)
+                return;
+
+            if (Type == BillBoardType.Free)
+            {
+                gameObject.transform.LookAt(TargetCamera.transform, TargetCamera.transform.up);
+            }
+            else if (Type == BillBoardType.LockYAxis)
+            {
+                gameObject.transform.LookAt(TargetCamera.transform, Vector3.up);
+            }
+        }
+    }
+}
