@@ -8,7 +8,6 @@ namespace GamePlay
 {
     using UnityEngine;
     using TFramework;
-    using TFramework.Util;
     public class ActorBaoAn : MapActor
     {
         public ActorBaoAn(Map aBelongMap) : base(EMapActorType.BAO_AN, aBelongMap)

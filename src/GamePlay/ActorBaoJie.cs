@@ -7,7 +7,6 @@
 namespace GamePlay
 {
     using TFramework;
-    using TFramework.Util;
     using UnityEngine;
     public class ActorBaoJie : MapActor
     {

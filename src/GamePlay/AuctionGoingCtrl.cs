@@ -163,8 +163,9 @@ namespace GamePlay
         }
 
         /// <summary>
-        /// Evaluation is the table price times the durability factor times the order factor from
-        /// TradeManager, truncated to int. Example: price 1000 with factors 0.8 and 0.9 gives 720.
+        /// Evaluation is the table price times the durability factor from TradeManager times the
+        /// rarity factor from CommonDefine.GoodsOrderValue, truncated to int. Example: price 1000
+        /// with factors 0.8 and 1.5 gives 1200.
         /// Returns -1 when there is no current item, the item is not in the inventory, or its goods
         /// row is missing.
         /// </summary>
@@ -181,7 +182,7 @@ namespace GamePlay
             if (tmpRowData == null)
                 return -1;
             float tmpDurabilityPercent = CSingleton<TradeManager>.GetSingleton().GetGoodsStateValue(tmpItem.Durability);
-            float tmpOrderPercent = CSingleton<TradeManager>.GetSingleton().GetGoodsStateValue(tmpItem.Order);
+            float tmpOrderPercent = CommonDefine.GoodsOrderValue[tmpItem.Order];
             return (int)(tmpRowData.Price * tmpDurabilityPercent * tmpOrderPercent);
         }
 

@@ -10,7 +10,7 @@ namespace GamePlay
     public class GameFlowFSMGameEnter : TFSMStateBase
     {
         public GameFlowFSMGameEnter()
-            : base((int)EGameFlowState.GameEnter)
+            : base((int)EGameFlowState.GAMEENTER)
         {
 
         }

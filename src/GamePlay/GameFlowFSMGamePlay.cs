@@ -12,7 +12,7 @@ namespace GamePlay
         private TUIBasePage mUIMain;
 
         public GameFlowFSMGamePlay()
-            : base((int)EGameFlowState.GamePlay)
+            : base((int)EGameFlowState.GAMEPLAY)
         {
 
         }

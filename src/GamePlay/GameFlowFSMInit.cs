@@ -13,7 +13,7 @@ namespace GamePlay
         private TextAsset[] mRofAssets;
 
         public GameFlowFSMInit()
-            : base((int)EGameFlowState.Init)
+            : base((int)EGameFlowState.INIT)
         {
 
         }

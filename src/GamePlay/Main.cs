@@ -38,7 +38,7 @@ namespace GamePlay
             mFSM.RegisterState(new GameFlowFSMInit());
             mFSM.RegisterState(new GameFlowFSMGameEnter());
             mFSM.RegisterState(new GameFlowFSMGamePlay());
-            mFSM.SetState((int)EGameFlowState.Init);
+            mFSM.SetState((int)EGameFlowState.INIT);
 
             // Replaces any inspector-assigned camera with the object named Main Camera.
             MainCamera = GameObject.Find("Main Camera").GetComponent<Camera>();
@@ -59,7 +59,7 @@ namespace GamePlay
             TFSMStateBase tmpStateBase = mFSM.GetStateObj();
             // Other states return here, so the cast below is made only when the current state is
             // GamePlay.
-            if (tmpStateBase.GetState() != (int)EGameFlowState.GamePlay)
+            if (tmpStateBase.GetState() != (int)EGameFlowState.GAMEPLAY)
                 return;
             GameFlowFSMGamePlay tmpObj = tmpStateBase as GameFlowFSMGamePlay;
             tmpObj.HideMainUI();
@@ -68,7 +68,7 @@ namespace GamePlay
         public void ShowMainUI() 
         {
             TFSMStateBase tmpStateBase = mFSM.GetStateObj();
-            if (tmpStateBase.GetState() != (int)EGameFlowState.GamePlay)
+            if (tmpStateBase.GetState() != (int)EGameFlowState.GAMEPLAY)
                 return;
             GameFlowFSMGamePlay tmpObj = tmpStateBase as GameFlowFSMGamePlay;
             tmpObj.ShowMainUI();

@@ -90,7 +90,7 @@ namespace GamePlay
                     TAStarMapNode nearNode = mAStarManager.FindNode(nearbyVector);
                     if (nearNode != null)
                     {
-                        float distance = (idx % 2) == 0 ? 1.4f : 1.0f;
+                        float distance = (nearbyIdx % 2) == 0 ? 1.4f : 1.0f;
                         node.AddNearbyNode(nearNode, distance);
                     }
                 }

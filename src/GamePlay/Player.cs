@@ -12,7 +12,7 @@ namespace GamePlay
 {
     public class Player : CSingleton<Player>
     {
-        private GUIDGeneratorWithTimeStamp mGUIDGen;
+        private GUIDGeneratorWithNumber mGUIDGen;
         public Dictionary<ulong, Item> Inventory;
 
         private List<Employee> mListEmployees;
@@ -31,7 +31,7 @@ namespace GamePlay
 
         public Player()
         {
-            mGUIDGen = new GUIDGeneratorWithTimeStamp(10000);
+            mGUIDGen = new GUIDGeneratorWithNumber(10000);
             Inventory = new Dictionary<ulong, Item>();
             mListEmployees = new List<Employee>();
             mListEmployeeRecriutID = new List<int>() { 6, 10, 7, 8, 9 };

@@ -13,8 +13,6 @@ namespace GamePlay
     using Hotfix.Rof;
     using TFramework;
     using UnityEngine;
-    using EGameConfig;
-    using TFramework.ExcelEngine.RuntimeData;
     using System.Collections.Generic;
 
     /// <summary>
@@ -105,7 +103,7 @@ namespace GamePlay
                 }
                 else
                 {
-                    PayPrice = (long)Mathf.Min(GoodsData.CunstomerPrice, GoodsData.EmployeePrice, DayTime == EDayTime.DAY ? CSingleton<Player>.GetSingleton().GetMoney() : CSingleton<Player>.GetSingleton().GetQiYun());
+                    PayPrice = (long)Mathf.Min(GoodsData.CunstomerPrice, GoodsData.EmployeePrice, DayTime == EDayTime.Day ? CSingleton<Player>.GetSingleton().GetMoney() : CSingleton<Player>.GetSingleton().GetQiYun());
                 }
                 OriginPayPrice = (long)Mathf.Min(GoodsData.CunstomerPrice, GoodsData.EmployeePrice);
                 IsSelent = false;
@@ -116,7 +114,7 @@ namespace GamePlay
             private void BuildBuffList()
             {
                 Buffs = new List<EBuffType>();
-                if (DayTime == EDayTime.DAY)
+                if (DayTime == EDayTime.Day)
                 {
                     // Trait holds int IDs that are cast to EBuffType. A BAOTU trait is kept only
                     // when Random.Range(0, 2) yields 1.
@@ -147,7 +145,7 @@ namespace GamePlay
                 Dialogs = new Dictionary<EDialogType, List<string>>();
                 //伸出手的时候顾客将会介绍这件东西的情况
                 List<string> tTemporaryList = new List<string>();
-                if (DayTime == EDayTime.DAY)
+                if (DayTime == EDayTime.Day)
                 {
                     // Most lines carry a {0} format slot wrapped in a rich-text color tag, so they
                     // must be formatted with one argument before display.
@@ -252,7 +250,7 @@ namespace GamePlay
                 // swaps.
                 tTemporaryList = new List<string>();
                 EmployeeDialogs = new Dictionary<EDialogType, List<string>>();
-                if (DayTime == EDayTime.DAY)
+                if (DayTime == EDayTime.Day)
                 {
                     tTemporaryList.Add("嚯~就您这物件儿，哪能值上这个价儿啊？更别说成色这么差，我可犯不着收这么个破烂儿。");
                     if (Buffs.Contains(EBuffType.XURONG))
@@ -342,7 +340,7 @@ namespace GamePlay
                 // Example: weights 3, 5 and 2 give a total of 10. A roll of 4 passes the first
                 // entry (4 ≥ 3, leaving 1) and lands in the second (1 < 5).
                 GoodsData = new TradeGoodsData();
-                List<NNKV> tPool = DayTime == EDayTime.DAY ? CustomerRof.GoodsPool : CustomerRof.SoulPool;
+                List<NNKV> tPool = DayTime == EDayTime.Day ? CustomerRof.GoodsPool : CustomerRof.SoulPool;
                 int tWeightCount = 0;
                 foreach (NNKV nnkv in tPool)
                 {
@@ -374,7 +372,7 @@ namespace GamePlay
                 //拿到物品表中数据
                 GoodsData.GoodsRof = RofManager.GetSingleton().GoodsTable.GetDataByID(tID);
                 //如果是烦琐模式的话，就获取到卖什么呢的类型名词
-                if (DayTime == EDayTime.DAY)
+                if (DayTime == EDayTime.Day)
                 {
                     GoodsData.GoodsTypeName1 = RofManager.GetSingleton().GoodsTagTable.GetDataByID(GoodsData.GoodsRof.Type[0]).TagName;
                     GoodsData.GoodsTypeName2 = RofManager.GetSingleton().GoodsTagTable.GetDataByID(GoodsData.GoodsRof.Type[1]).TagName;
@@ -386,7 +384,7 @@ namespace GamePlay
                 }
                 //计算真实价值
                 float tStateVaule = CSingleton<TradeManager>.GetSingleton().GetGoodsStateValue(GoodsData.Durability);
-                float tOriginValue = CSingleton<TradeManager>.GetSingleton().GetGoodsStateValue(GoodsData.Order);
+                float tOriginValue = CommonDefine.GoodsOrderValue[GoodsData.Order];
                 GoodsData.TruePrice = (int)(GoodsData.GoodsRof.Price * tStateVaule * tOriginValue);
                 GoodsData.CunstomerPrice = GoodsData.TruePrice * UnityEngine.Random.Range(80, 121) / 100;
                 GoodsData.EmployeePrice = GoodsData.TruePrice;
@@ -466,7 +464,7 @@ namespace GamePlay
                     #region 深入了解
                     {
                         int tRandomValue = Random.Range(1, 101);
-                        if (TradeData.DayTime == EDayTime.DAY)
+                        if (TradeData.DayTime == EDayTime.Day)
                         {
                             if (tRandomValue < 31)
                             {
@@ -529,7 +527,7 @@ namespace GamePlay
                     #region 建立关系
                     {
                         int tRandomValue = Random.Range(1, 101);
-                        if (TradeData.DayTime == EDayTime.DAY)
+                        if (TradeData.DayTime == EDayTime.Day)
                         {
                             if (tRandomValue < 51)
                             {
@@ -583,7 +581,7 @@ namespace GamePlay
                     {
                         // Moves KongJu at night and XinRenDu by day: plus or minus 20 on a 50
                         // percent roll, with a floor of 0. Prices are left alone.
-                        if (TradeData.DayTime == EDayTime.NIGHT)
+                        if (TradeData.DayTime == EDayTime.Night)
                         {
                             int tRandomValue = Random.Range(1, 101);
                             if (tRandomValue < 51)
@@ -630,7 +628,7 @@ namespace GamePlay
                         // ask by 5 to 10 percent, so 450 with a roll of 8 becomes 486.
                         int tRandomValue = Random.Range(1, 101);
                         //烦琐形式
-                        if (TradeData.DayTime == EDayTime.DAY)
+                        if (TradeData.DayTime == EDayTime.Day)
                         {
                             if (tRandomValue < 51)
                             {
@@ -768,7 +766,7 @@ namespace GamePlay
             {
                 //心情值指向往
                 float tWillingToTradeRatio = 1;
-                if (TradeData.DayTime == EDayTime.DAY)
+                if (TradeData.DayTime == EDayTime.Day)
                 {
                     // The ratio is the product of two values over 10000, so 100 and 100 give 1.
                     // Values above 100 push the ratio past 1, and any chance of 100 or more always
@@ -785,7 +783,7 @@ namespace GamePlay
             // only QiYun is deducted. Failure changes nothing, and neither outcome ends the trade.
             if (Random.Range(1, 101) <= tSuccessProbability)
             {
-                if (TradeData.DayTime == EDayTime.DAY)
+                if (TradeData.DayTime == EDayTime.Day)
                 {
                     PutGoodsInInventory();
                     CSingleton<Player>.GetSingleton().AddMoney(-TradeData.PayPrice);
@@ -863,7 +861,7 @@ namespace GamePlay
             }
             else
             {
-                TradeData.PayPrice = (long)Mathf.Min(TradeData.GoodsData.CunstomerPrice, TradeData.GoodsData.EmployeePrice, TradeData.DayTime == EDayTime.DAY? CSingleton<Player>.GetSingleton().GetMoney():CSingleton<Player>.GetSingleton().GetQiYun());
+                TradeData.PayPrice = (long)Mathf.Min(TradeData.GoodsData.CunstomerPrice, TradeData.GoodsData.EmployeePrice, TradeData.DayTime == EDayTime.Day? CSingleton<Player>.GetSingleton().GetMoney():CSingleton<Player>.GetSingleton().GetQiYun());
             }
             TradeData.OriginPayPrice = (long)Mathf.Min(TradeData.GoodsData.CunstomerPrice, TradeData.GoodsData.EmployeePrice);
             TradeData.AddPriceCount = 0;
@@ -875,7 +873,7 @@ namespace GamePlay
         /// </summary>
         private long GetMaxCurrency()
         {
-            long tCurruncy = TradeData.DayTime == EDayTime.DAY ? CSingleton<Player>.GetSingleton().GetMoney() : CSingleton<Player>.GetSingleton().GetQiYun();
+            long tCurruncy = TradeData.DayTime == EDayTime.Day ? CSingleton<Player>.GetSingleton().GetMoney() : CSingleton<Player>.GetSingleton().GetQiYun();
             if (CSingleton<Player>.GetSingleton().MoneyCanUnderZero)
             {
                 tCurruncy = long.MaxValue;

@@ -5,7 +5,6 @@
 namespace GamePlay
 {
     using TFramework;
-    using TFramework.ExcelEngine.RuntimeData;
     using UnityEngine;
     using UnityEngine.UI;
     using TMPro;

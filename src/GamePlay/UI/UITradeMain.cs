@@ -253,7 +253,7 @@ namespace GamePlay.UI
             mCurrencyTopBar.AwakeElement();
             // Day trades show Money in the top bar and night trades show Soul, matching the qian
             // and qi currency icons set up above.
-            mCurrencyTopBar.SetData(mDayTime == EDayTime.Day ? ECurrencyType.Money : ECurrencyType.Soul);
+            mCurrencyTopBar.SetData(mDayTime == EDayTime.Day ? ECurrencyType.MONEY : ECurrencyType.QIYUN);
 
             // Snapshots the stats before InitView. The first RefreshCustomerState then sees no
             // difference, so it shows the CHANGGUI face with no tip and no shake.
@@ -330,10 +330,10 @@ namespace GamePlay.UI
             // Cached for the shake in OnUpdate, which moves this rect and resets it to
             // Vector2.zero, so the role's resting anchored position is the origin.
             mRoleRect = mRoleGameObject.GetComponent<RectTransform>();
-            // DateTime ticks are 100-nanosecond units, so multiplying by 10,000,000 treats
+            // DateTime ticks are 100-nanosecond units, so multiplying by TicksPerSecond (a long) treats
             // GameTime as whole seconds. This local copy is advanced by RefreshTimeText and never
             // re-read from GameTimeManager.
-            mDateTime = new DateTime(CSingleton<GameTimeManager>.GetSingleton().GameTime * 10000000);
+            mDateTime = new DateTime(CSingleton<GameTimeManager>.GetSingleton().GameTime * TimeSpan.TicksPerSecond);
 
             mTextDate.text = mDateTime.ToString("M月dd日");
             mTextTime.text = mDateTime.ToString("HH:mm");
