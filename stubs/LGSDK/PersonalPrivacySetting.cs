@@ -1,7 +1,7 @@
 /*
  * Stand-in for the publisher SDK: the personal privacy settings window. There is no window; opening
- * it prints so, raises OnShow on a later frame and OnClose on the frame after, as if the player
- * had closed it at once.
+ * it prints so, raises OnShow on a later frame and then OnClose on a later frame still, as if the
+ * player had closed it at once.
  */
 using System;
 

@@ -1,0 +1,124 @@
+/*
+ * Boots the game as the player does, through the player host's own scene and frame loop, after
+ * resetting the scene, PlayerPrefs and every singleton and event table the game keeps in statics.
+ * The game's log and the host's output are captured, so a test can read them.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using GamePlay;
+using TFramework;
+using UnityEngine;
+using UnityPlayer;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public sealed class GameBoot
+    {
+        public readonly PlayerHost Host;
+        public readonly StringWriter Output = new StringWriter();
+
+
+        private GameBoot()
+        {
+            Reset();
+            Console.SetOut(Output);
+            Host = new PlayerHost(Output);
+            Host.Start();
+        }
+
+
+        /// <summary>
+        /// The start screen with the health notice gone (jobs 1 to 8).
+        /// </summary>
+        public static GameBoot Start(float aSeconds = 0f)
+        {
+            GameBoot tBoot = new GameBoot();
+            tBoot.Host.Wait(aSeconds);
+            return tBoot;
+        }
+
+
+        /// <summary>
+        /// Through the start screen and Play into the main screen.
+        /// </summary>
+        public static GameBoot Play()
+        {
+            GameBoot tBoot = Start(7f);
+            Assert.True(tBoot.Host.Click("BtnPlayGame"));
+            tBoot.Host.RunFrames(2);
+            return tBoot;
+        }
+
+
+        public GameObject Find(string aPath)
+        {
+            foreach (GameObject tRoot in PlayerLoop.GetRootObjects())
+            {
+                Transform tFound = tRoot.name == aPath ? tRoot.transform : FindTail(tRoot.transform, aPath);
+                if (tFound != null)
+                    return tFound.gameObject;
+            }
+            return null;
+        }
+
+
+        /// <summary>
+        /// The first active object whose path ends with aPath.
+        /// </summary>
+        private static Transform FindTail(Transform aNode, string aPath)
+        {
+            for (int i = 0; i < aNode.childCount; i++)
+            {
+                Transform tChild = aNode.GetChild(i);
+                if (!tChild.gameObject.activeInHierarchy)
+                    continue;
+                if (Path(tChild).EndsWith("/" + aPath))
+                    return tChild;
+                Transform tFound = FindTail(tChild, aPath);
+                if (tFound != null)
+                    return tFound;
+            }
+            return null;
+        }
+
+
+        private static string Path(Transform aNode)
+        {
+            return aNode.parent == null ? aNode.name : Path(aNode.parent) + "/" + aNode.name;
+        }
+
+
+        public void AssertNoErrors()
+        {
+            string tLog = Output.ToString();
+            Assert.DoesNotContain("[Exception]", tLog);
+            Assert.DoesNotContain("[Error]", tLog);
+        }
+
+
+        public static void Reset()
+        {
+            PlayerLoop.ResetScene();
+            PlayerPrefs.DeleteAll();
+            UnityEngine.Random.InitState(1);
+            foreach (Type tType in typeof(Main).Assembly.GetTypes())
+            {
+                for (Type tBase = tType.BaseType; tBase != null; tBase = tBase.BaseType)
+                {
+                    if (tBase.IsGenericType && !tBase.ContainsGenericParameters
+                        && (tBase.GetGenericTypeDefinition() == typeof(CSingleton<>) || tBase.GetGenericTypeDefinition() == typeof(MBSingleton<>)))
+                        tBase.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+                }
+            }
+            typeof(RofManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            IDictionary<int, List<GlobalEventHandler>> tHandlers = (IDictionary<int, List<GlobalEventHandler>>)typeof(GlobalEvent)
+                .GetField("mHandlers", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            tHandlers.Clear();
+        }
+    }
+}
