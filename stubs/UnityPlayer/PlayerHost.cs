@@ -97,12 +97,19 @@ namespace UnityPlayer
         public bool Click(string aName, int aIndex = 0)
         {
             Button tButton = Find<Button>(aName, aIndex);
-            if (tButton == null || !tButton.interactable)
+            if (tButton == null || !tButton.interactable || !TakesPointer(tButton.transform))
             {
                 mOutput.WriteLine($"no button to click: {aName}");
                 return false;
             }
-            tButton.onClick.Invoke();
+            try
+            {
+                tButton.onClick.Invoke();
+            }
+            catch (Exception tException)
+            {
+                Debug.LogException(tException);
+            }
             RunFrames(1);
             return true;
         }
@@ -157,6 +164,21 @@ namespace UnityPlayer
                 }
             }
             return aIndex < tFound.Count ? tFound[aIndex] : null;
+        }
+
+
+        /// <summary>
+        /// 父节点上被关闭的 GraphicRaycaster 会挡住点击
+        /// </summary>
+        private static bool TakesPointer(Transform aTransform)
+        {
+            for (Transform tNode = aTransform; tNode != null; tNode = tNode.parent)
+            {
+                GraphicRaycaster tRaycaster = tNode.GetComponent<GraphicRaycaster>();
+                if (tRaycaster != null && !tRaycaster.enabled)
+                    return false;
+            }
+            return true;
         }
 
 
