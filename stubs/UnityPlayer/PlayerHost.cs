@@ -235,6 +235,9 @@ namespace UnityPlayer
             Image tImage = aNode.GetComponent<Image>();
             if (tImage != null && tImage.sprite != null)
                 aText.Append($" image {tImage.sprite.name}");
+            if (tImage != null && (tImage.fillAmount < 1f || !tImage.color.Equals(Color.white)))
+                aText.Append(string.Format(CultureInfo.InvariantCulture, " fill {0:0.00} color #{1:X2}{2:X2}{3:X2}", tImage.fillAmount,
+                    (int)Math.Round(tImage.color.r * 255f), (int)Math.Round(tImage.color.g * 255f), (int)Math.Round(tImage.color.b * 255f)));
             Button tButton = aNode.GetComponent<Button>();
             if (tButton != null)
                 aText.Append(tButton.interactable ? " [button]" : " [button, disabled]");

@@ -46,6 +46,7 @@ namespace GamePlay.UI
             mTopQiYun.SetData(ECurrencyType.QIYUN);
             mTopMoney.SetData(ECurrencyType.MONEY);
             mBtnEmployeeInfo.onClick.AddListener(OnBtnEmployeeInfo);
+            mBtnJobPlacement.onClick.AddListener(OnBtnJobPlacement);
             mBtnRecruit.onClick.AddListener(OnBtnRecruit);
 
             // The first state is drawn directly here, because the event handler subscribed below
