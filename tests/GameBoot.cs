@@ -23,9 +23,11 @@ namespace Tests
         public readonly StringWriter Output = new StringWriter();
 
 
-        private GameBoot()
+        private GameBoot(bool aKeepPrefs)
         {
             Reset();
+            if (!aKeepPrefs)
+                PlayerPrefs.DeleteAll();
             Console.SetOut(Output);
             Host = new PlayerHost(Output);
             Host.Start();
@@ -33,11 +35,11 @@ namespace Tests
 
 
         /// <summary>
-        /// The start screen with the health notice gone (jobs 1 to 8).
+        /// The start screen after aSeconds; aKeepPrefs starts again on what the last run saved.
         /// </summary>
-        public static GameBoot Start(float aSeconds = 0f)
+        public static GameBoot Start(float aSeconds = 0f, bool aKeepPrefs = false)
         {
-            GameBoot tBoot = new GameBoot();
+            GameBoot tBoot = new GameBoot(aKeepPrefs);
             tBoot.Host.Wait(aSeconds);
             return tBoot;
         }
@@ -104,7 +106,6 @@ namespace Tests
         public static void Reset()
         {
             PlayerLoop.ResetScene();
-            PlayerPrefs.DeleteAll();
             UnityEngine.Random.InitState(1);
             foreach (Type tType in typeof(Main).Assembly.GetTypes())
             {

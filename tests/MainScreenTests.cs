@@ -88,20 +88,21 @@ namespace Tests
 
 
         [Fact]
-        public void GameTimeSavedAtMidnightComesBackOnTheNextStart()
+        public void GameTimeSavedAtMidnightAndAtQuitComesBackOnTheNextStart()
         {
             GameBoot tGame = GameBoot.Play();
             Assert.True(tGame.Host.Click("ImgBGDate"));
             Assert.Equal(0, PlayerPrefs.GetInt("GameTime", 0));
             Assert.True(tGame.Host.Click("ImgBGDate"));
-            int tSaved = PlayerPrefs.GetInt("GameTime", 0);
-            Assert.InRange(tSaved, 86400 + 25200, 86400 + 25200 + 10);
+            Assert.InRange(PlayerPrefs.GetInt("GameTime", 0), 86400 + 25200, 86400 + 25200 + 10);
 
-            // A new start; the fixture wipes PlayerPrefs, so the saved value is put back first.
-            tGame = GameBoot.Start(7f);
-            PlayerPrefs.SetInt("GameTime", tSaved);
+            tGame.Host.Wait(30f);
+            Assert.False(tGame.Host.Execute("quit"));
+            Assert.InRange(PlayerPrefs.GetInt("GameTime", 0), 86400 + 25200 + 1800, 86400 + 25200 + 1830);
+
+            tGame = GameBoot.Start(7f, true);
             Assert.True(tGame.Host.Click("BtnPlayGame"));
-            Assert.Equal("1月02日 07:00 datetime", Clock(tGame));
+            Assert.StartsWith("1月02日 07:3", Clock(tGame));
         }
 
 

@@ -49,6 +49,14 @@ namespace GamePlay
             mFSM.Update();
         }
 
+        /// <summary>
+        /// Play ends with the application: the current state exits, so GamePlay saves game time.
+        /// </summary>
+        void OnApplicationQuit()
+        {
+            mFSM.GetStateObj().OnExitState();
+        }
+
         public void SetState(EGameFlowState aState)
         {
             mFSM.SetState((int)aState);

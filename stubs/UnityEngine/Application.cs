@@ -1,21 +1,21 @@
 /*
- * Stand-in for Unity's Application: Quit asks the host to end the player; the host watches
- * IsQuitRequested or the QuitRequested event.
+ * Stand-in for Unity's Application: Quit sends OnApplicationQuit to the running scripts, as Unity
+ * does before it ends, and asks the host to end the player; the host watches IsQuitRequested.
  */
-using System;
-
 namespace UnityEngine
 {
     public static class Application
     {
         public static bool IsQuitRequested { get; private set; }
 
-        public static event Action QuitRequested;
-
         public static void Quit()
         {
+            if (IsQuitRequested)
+            {
+                return;
+            }
             IsQuitRequested = true;
-            QuitRequested?.Invoke();
+            PlayerLoop.SendToRunning("OnApplicationQuit");
         }
 
         internal static void Reset()

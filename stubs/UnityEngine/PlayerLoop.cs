@@ -315,6 +315,20 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Sends the message aName to every awakened, enabled and active component.
+        /// </summary>
+        internal static void SendToRunning(string aName)
+        {
+            foreach (MonoBehaviour tBehaviour in mBehaviours.ToArray())
+            {
+                if (IsRunning(tBehaviour))
+                {
+                    Send(tBehaviour, aName);
+                }
+            }
+        }
+
         private static bool IsRunning(MonoBehaviour aBehaviour)
         {
             return aBehaviour.mAwoken && !aBehaviour.mIsDestroyed && aBehaviour.enabled && aBehaviour.gameObject.activeInHierarchy;
