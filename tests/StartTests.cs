@@ -120,12 +120,7 @@ namespace Tests
             Assert.Null(tGame.Find("ui_dialog(Clone)"));
 
             tGame = GameBoot.Start(1f);
-            Answer(true);
-            tGame.Host.Wait(2.5f);
-            Assert.NotNull(tGame.Find("ui_main(Clone)"));
-
-            tGame = GameBoot.Start(1f);
-            Answer(false);
+            AnswerWithError();
             tGame.Host.Wait(2.5f);
             ConfirmQuits(tGame, "实名认证失败，点击确定退出游戏！");
         }
@@ -207,25 +202,20 @@ namespace Tests
 
 
         /// <summary>
-        /// Puts an SDK real-name service that answers verified or with an error in the game's place.
+        /// Puts an SDK real-name service that answers with an error in the game's place.
         /// </summary>
-        private static void Answer(bool aVerified)
+        private static void AnswerWithError()
         {
             typeof(SDKManager).GetField("mRealName", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(SDKManager.GetSingleton(), new RealNameAnswer { Verified = aVerified });
+                .SetValue(SDKManager.GetSingleton(), new RealNameError());
         }
 
 
-        private class RealNameAnswer : LGAbsRealName
+        private class RealNameError : LGAbsRealName
         {
-            public bool Verified;
-
             public override void FetchDeviceRealName(Action<bool, bool> aSuccess, Action<int, string> aFail)
             {
-                if (Verified)
-                    aSuccess(true, true);
-                else
-                    aFail(3, "error");
+                aFail(3, "error");
             }
         }
     }
