@@ -330,9 +330,9 @@ namespace GamePlay.UI
             // Cached for the shake in OnUpdate, which moves this rect and resets it to
             // Vector2.zero, so the role's resting anchored position is the origin.
             mRoleRect = mRoleGameObject.GetComponent<RectTransform>();
-            // DateTime ticks are 100-nanosecond units, so multiplying by TicksPerSecond (a long) treats
-            // GameTime as whole seconds. This local copy is advanced by RefreshTimeText and never
-            // re-read from GameTimeManager.
+            // DateTime ticks are 100-nanosecond units, so multiplying by the long TicksPerSecond
+            // treats GameTime as whole seconds. This local copy is advanced by RefreshTimeText and
+            // never re-read from GameTimeManager.
             mDateTime = new DateTime(CSingleton<GameTimeManager>.GetSingleton().GameTime * TimeSpan.TicksPerSecond);
 
             mTextDate.text = mDateTime.ToString("M月dd日");
