@@ -57,41 +57,13 @@ namespace Tests
         }
 
 
+        /// <summary>
+        /// The first active object whose path ends with aPath, found as the player finds what it presses.
+        /// </summary>
         public GameObject Find(string aPath)
         {
-            foreach (GameObject tRoot in PlayerLoop.GetRootObjects())
-            {
-                Transform tFound = tRoot.name == aPath ? tRoot.transform : FindTail(tRoot.transform, aPath);
-                if (tFound != null)
-                    return tFound.gameObject;
-            }
-            return null;
-        }
-
-
-        /// <summary>
-        /// The first active object whose path ends with aPath.
-        /// </summary>
-        private static Transform FindTail(Transform aNode, string aPath)
-        {
-            for (int i = 0; i < aNode.childCount; i++)
-            {
-                Transform tChild = aNode.GetChild(i);
-                if (!tChild.gameObject.activeInHierarchy)
-                    continue;
-                if (Path(tChild).EndsWith("/" + aPath))
-                    return tChild;
-                Transform tFound = FindTail(tChild, aPath);
-                if (tFound != null)
-                    return tFound;
-            }
-            return null;
-        }
-
-
-        private static string Path(Transform aNode)
-        {
-            return aNode.parent == null ? aNode.name : Path(aNode.parent) + "/" + aNode.name;
+            Transform tFound = Host.Find<Transform>(aPath, 0);
+            return tFound == null ? null : tFound.gameObject;
         }
 
 

@@ -13,11 +13,6 @@ namespace UnityEngine
             Console.Out.WriteLine(aMessage);
         }
 
-        public static void LogWarning(object aMessage)
-        {
-            Console.Out.WriteLine("[Warning] " + aMessage);
-        }
-
         public static void LogError(object aMessage)
         {
             Console.Out.WriteLine("[Error] " + aMessage);

@@ -11,7 +11,6 @@ namespace UnityEngine
     public struct Touch
     {
         public int fingerId { get; }
-        public Vector2 position { get; }
     }
 
     public static class Input
@@ -31,11 +30,6 @@ namespace UnityEngine
         public static int touchCount
         {
             get { return 0; }
-        }
-
-        public static bool GetMouseButton(int aButton)
-        {
-            return aButton == 0 && mFramePressed;
         }
 
         public static bool GetMouseButtonDown(int aButton)

@@ -149,7 +149,10 @@ namespace UnityPlayer
         }
 
 
-        private T Find<T>(string aName, int aIndex) where T : Component
+        /// <summary>
+        /// 激活对象上的组件，路径等于或以 aName 结尾，aIndex 选第几个
+        /// </summary>
+        public T Find<T>(string aName, int aIndex) where T : Component
         {
             List<T> tFound = new List<T>();
             foreach (GameObject tRoot in PlayerLoop.GetRootObjects())
