@@ -5,12 +5,10 @@
  * ".Member = value", one level deeper than its node, sets ".active" (the node's own active flag)
  * or the first member of that name on the RectTransform or the listed components, in order.
  * Values are read by the member's type: text (\n for a new line), numbers, true/false, enum
- * names, "x, y" vectors, "x, y, z" vectors, "r, g, b, a" colours, resource paths for assets
- * (a component type: that component of the prefab at the path), comma-separated lists of these.
- * '#' starts a comment line. There is exactly one root.
+ * names, "x, y" vectors, resource paths for assets. '#' starts a comment line. There is exactly
+ * one root.
  */
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -179,16 +177,6 @@ namespace UnityEngine
                     float[] tParts = ReadFloats(aValue, 2);
                     return new Vector2(tParts[0], tParts[1]);
                 }
-                if (aType == typeof(Vector3))
-                {
-                    float[] tParts = ReadFloats(aValue, 3);
-                    return new Vector3(tParts[0], tParts[1], tParts[2]);
-                }
-                if (aType == typeof(Color))
-                {
-                    float[] tParts = ReadFloats(aValue, 4);
-                    return new Color(tParts[0], tParts[1], tParts[2], tParts[3]);
-                }
                 if (typeof(Object).IsAssignableFrom(aType))
                 {
                     Object tAsset = Resources.Load(aValue, aType);
@@ -198,33 +186,9 @@ namespace UnityEngine
                     }
                     return tAsset;
                 }
-                Type tElementType = aType.IsArray ? aType.GetElementType()
-                    : aType.IsGenericType && aType.GetGenericTypeDefinition() == typeof(List<>) ? aType.GetGenericArguments()[0] : null;
-                if (tElementType != null)
-                {
-                    string[] tItems = aValue.Length == 0 ? new string[0] : aValue.Split(',').Select(tItem => tItem.Trim()).ToArray();
-                    IList tList = aType.IsArray ? Array.CreateInstance(tElementType, tItems.Length) : (IList)Activator.CreateInstance(aType);
-                    for (int i = 0; i < tItems.Length; i++)
-                    {
-                        object tItem = ReadValue(tItems[i], tElementType, aWhere);
-                        if (aType.IsArray)
-                        {
-                            tList[i] = tItem;
-                        }
-                        else
-                        {
-                            tList.Add(tItem);
-                        }
-                    }
-                    return tList;
-                }
             }
             catch (Exception tException) when (tException is FormatException || tException is ArgumentException || tException is OverflowException)
             {
-                if (tException.Message.StartsWith(aWhere))
-                {
-                    throw;
-                }
                 throw new FormatException(aWhere + ": " + tException.Message, tException);
             }
             throw new FormatException(aWhere + ": cannot read a value of type " + aType.Name + ".");

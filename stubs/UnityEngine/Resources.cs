@@ -1,10 +1,9 @@
 /*
  * Stand-in for Unity's Resources: loads assets by path (no extension, '/' between folders) from
  * the Resources folder beside the program. The file kind follows the asked type: *.prefab for a
- * GameObject (or a component of its root), *.bytes for a TextAsset, *.png for a Texture2D or a
- * Sprite over the whole image, *.spriteatlas for a SpriteAtlas, *.asset (JSON) for a
- * ScriptableObject. Each asset is made once; later loads give the same instance. A missing asset
- * gives null, as in Unity; paths match files without regard to case, as Unity's do.
+ * GameObject, *.bytes for a TextAsset, *.png for a Texture2D or a Sprite over the whole image,
+ * *.spriteatlas for a SpriteAtlas, *.asset (JSON) for a ScriptableObject. Each asset is made once;
+ * later loads give the same instance. A missing asset gives null, as in Unity.
  */
 using System;
 using System.Collections.Generic;
@@ -23,9 +22,6 @@ namespace UnityEngine
         {
             new KeyValuePair<string, Type>(".prefab", typeof(GameObject)),
             new KeyValuePair<string, Type>(".png", typeof(Texture2D)),
-            new KeyValuePair<string, Type>(".bytes", typeof(TextAsset)),
-            new KeyValuePair<string, Type>(".asset", typeof(ScriptableObject)),
-            new KeyValuePair<string, Type>(".spriteatlas", typeof(SpriteAtlas)),
         };
 
         private static readonly Dictionary<KeyValuePair<string, Type>, Object> mLoaded = new Dictionary<KeyValuePair<string, Type>, Object>();
@@ -41,8 +37,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The first asset found as a prefab, an image (its Texture2D), a TextAsset, a data asset
-        /// or a sprite atlas.
+        /// The first asset found as a prefab or an image (its Texture2D).
         /// </summary>
         public static Object Load(string aPath)
         {
@@ -51,10 +46,6 @@ namespace UnityEngine
                 if (FindFile(aPath + tKind.Key) == null)
                 {
                     continue;
-                }
-                if (tKind.Value == typeof(ScriptableObject))
-                {
-                    throw new NotSupportedException("Load the data asset " + aPath + " with Load<T> so that its type is known.");
                 }
                 return Load(aPath, tKind.Value);
             }
@@ -95,16 +86,7 @@ namespace UnityEngine
 
         internal static Object Load(string aPath, Type aType)
         {
-            if (aType == typeof(Object))
-            {
-                return Load(aPath);
-            }
-            if (typeof(Component).IsAssignableFrom(aType))
-            {
-                GameObject tPrefab = (GameObject)Load(aPath, typeof(GameObject));
-                return (object)tPrefab == null ? null : tPrefab.GetComponent(aType);
-            }
-            KeyValuePair<string, Type> tKey = new KeyValuePair<string, Type>(aPath.ToLowerInvariant(), aType);
+            KeyValuePair<string, Type> tKey = new KeyValuePair<string, Type>(aPath, aType);
             Object tAsset;
             if (mLoaded.TryGetValue(tKey, out tAsset))
             {
@@ -172,30 +154,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The file or folder at aPath under the resources root: the exact name if there is
-        /// one, otherwise one that differs only in case; null if none.
+        /// The file or folder at aPath under the resources root; null if none.
         /// </summary>
         private static string FindFile(string aPath)
         {
-            string tExact = Path.Combine(RootFolder, aPath.Replace('/', Path.DirectorySeparatorChar));
-            if (File.Exists(tExact) || Directory.Exists(tExact))
-            {
-                return tExact;
-            }
-            string tCurrent = RootFolder;
-            foreach (string tPart in aPath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                if (!Directory.Exists(tCurrent))
-                {
-                    return null;
-                }
-                tCurrent = Directory.EnumerateFileSystemEntries(tCurrent).FirstOrDefault(tEntry => string.Equals(Path.GetFileName(tEntry), tPart, StringComparison.OrdinalIgnoreCase));
-                if (tCurrent == null)
-                {
-                    return null;
-                }
-            }
-            return tCurrent;
+            string tPath = Path.Combine(RootFolder, aPath.Replace('/', Path.DirectorySeparatorChar));
+            return File.Exists(tPath) || Directory.Exists(tPath) ? tPath : null;
         }
     }
 }

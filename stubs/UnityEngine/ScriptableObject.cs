@@ -1,7 +1,7 @@
 /*
  * Stand-in for Unity's ScriptableObject: a data asset. A *.asset resource is a JSON object of the
- * asset's public and [SerializeField] fields; values nest as JSON does: numbers, strings, enums
- * (by name or number), Unity values as objects ({"x": 1, "y": 2}), lists and arrays as arrays.
+ * asset's public and [SerializeField] fields; values nest as JSON does: numbers, Unity values as
+ * objects ({"x": 1, "y": 2}), lists as arrays.
  */
 using System;
 using System.Collections;
@@ -58,36 +58,9 @@ namespace UnityEngine
 
         private static object Read(JsonElement aValue, Type aType)
         {
-            if (aValue.ValueKind == JsonValueKind.Null)
-            {
-                return aType.IsValueType ? Activator.CreateInstance(aType) : null;
-            }
-            if (aType == typeof(string))
-            {
-                return aValue.GetString();
-            }
-            if (aType == typeof(bool))
-            {
-                return aValue.GetBoolean();
-            }
-            if (aType.IsEnum)
-            {
-                return aValue.ValueKind == JsonValueKind.String ? Enum.Parse(aType, aValue.GetString()) : Enum.ToObject(aType, aValue.GetInt64());
-            }
             if (aType.IsPrimitive)
             {
                 return Convert.ChangeType(aValue.GetDouble(), aType, System.Globalization.CultureInfo.InvariantCulture);
-            }
-            if (aType.IsArray)
-            {
-                Type tElementType = aType.GetElementType();
-                Array tArray = Array.CreateInstance(tElementType, aValue.GetArrayLength());
-                int i = 0;
-                foreach (JsonElement tItem in aValue.EnumerateArray())
-                {
-                    tArray.SetValue(Read(tItem, tElementType), i++);
-                }
-                return tArray;
             }
             if (aType.IsGenericType && aType.GetGenericTypeDefinition() == typeof(List<>))
             {
