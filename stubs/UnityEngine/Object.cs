@@ -6,7 +6,6 @@
  * effect at the end of the frame. As in Unity, a destroyed object compares equal to null.
  */
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine.Events;
@@ -218,7 +217,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Unity's rule: public or [SerializeField], not static, readonly or [NonSerialized], and
-        /// of a type Unity serializes.
+        /// of a type Unity serializes (of those this game's components hold: numbers, enums, text,
+        /// engine objects and the engine's own values and events).
         /// </summary>
         private static bool IsSerialized(FieldInfo aField)
         {
@@ -230,38 +230,8 @@ namespace UnityEngine
             {
                 return false;
             }
-            return IsSerializedType(aField.FieldType);
-        }
-
-        private static bool IsSerializedType(Type aType)
-        {
-            if (aType.IsArray)
-            {
-                return aType.GetArrayRank() == 1 && IsSerializedElement(aType.GetElementType());
-            }
-            if (aType.IsGenericType && aType.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                return IsSerializedElement(aType.GetGenericArguments()[0]);
-            }
-            return IsSerializedElement(aType);
-        }
-
-        private static bool IsSerializedElement(Type aType)
-        {
-            if (aType.IsPrimitive || aType.IsEnum || aType == typeof(string) || typeof(Object).IsAssignableFrom(aType))
-            {
-                return true;
-            }
-            if (typeof(Delegate).IsAssignableFrom(aType) || aType.IsInterface || aType.IsGenericType)
-            {
-                return false;
-            }
-            // The engine's own value types and events, or the game's [Serializable] types.
-            if (aType.Assembly == typeof(Object).Assembly)
-            {
-                return true;
-            }
-            return aType.Assembly != typeof(object).Assembly && aType.IsDefined(typeof(SerializableAttribute), false);
+            Type tType = aField.FieldType;
+            return tType.IsPrimitive || tType.IsEnum || tType == typeof(string) || tType.Assembly == typeof(Object).Assembly;
         }
 
         private static object CopyValue(object aValue, Type aFieldType, Dictionary<Object, Object> aCopies)
@@ -272,49 +242,13 @@ namespace UnityEngine
                 Type tEventType = aValue != null ? aValue.GetType() : aFieldType;
                 return tEventType.IsAbstract ? null : Activator.CreateInstance(tEventType, true);
             }
-            if (aValue == null)
-            {
-                return null;
-            }
             Object tObject = aValue as Object;
-            if (!ReferenceEquals(tObject, null))
+            Object tCopy;
+            if (!ReferenceEquals(tObject, null) && aCopies.TryGetValue(tObject, out tCopy))
             {
-                Object tCopy;
-                return aCopies.TryGetValue(tObject, out tCopy) ? tCopy : tObject;
+                return tCopy;
             }
-            Type tType = aValue.GetType();
-            if (tType.IsArray)
-            {
-                Array tSource = (Array)aValue;
-                Type tElementType = tType.GetElementType();
-                Array tArray = Array.CreateInstance(tElementType, tSource.Length);
-                for (int i = 0; i < tSource.Length; i++)
-                {
-                    tArray.SetValue(CopyValue(tSource.GetValue(i), tElementType, aCopies), i);
-                }
-                return tArray;
-            }
-            if (tType.IsGenericType && tType.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                Type tElementType = tType.GetGenericArguments()[0];
-                IList tList = (IList)Activator.CreateInstance(tType);
-                foreach (object tItem in (IList)aValue)
-                {
-                    tList.Add(CopyValue(tItem, tElementType, aCopies));
-                }
-                return tList;
-            }
-            if (tType.IsValueType || tType == typeof(string))
-            {
-                return aValue;
-            }
-            // A [Serializable] class is held by value: the copy gets its own instance.
-            object tInstance = Activator.CreateInstance(tType, true);
-            for (Type tLevel = tType; tLevel != null && tLevel != typeof(object); tLevel = tLevel.BaseType)
-            {
-                CopyFields(tLevel, aValue, tInstance, aCopies);
-            }
-            return tInstance;
+            return aValue;
         }
     }
 }
