@@ -1,7 +1,6 @@
 /*
- * Stand-in for Unity's coroutine types. A coroutine may yield null (go on next frame),
- * WaitForSeconds (go on once that much game time has passed) or another Coroutine (go on when it
- * has ended); anything else waits one frame.
+ * Stand-in for Unity's coroutine types. A coroutine may yield null (go on next frame) or
+ * WaitForSeconds (go on once that much game time has passed); anything else waits one frame.
  */
 using System.Collections;
 
@@ -28,12 +27,10 @@ namespace UnityEngine
         internal bool mDone;
 
         /// <summary>
-        /// What it waits for before its next step: a frame later than this, this game time, and
-        /// this other coroutine's end.
+        /// What it waits for before its next step: a frame later than this and this game time.
         /// </summary>
         internal int mAfterFrame;
         internal double mUntilTime;
-        internal Coroutine mUntilDone;
 
         internal Coroutine(MonoBehaviour aOwner, IEnumerator aRoutine)
         {
@@ -43,7 +40,7 @@ namespace UnityEngine
 
         internal bool IsReady(int aFrame, double aTime)
         {
-            return aFrame > mAfterFrame && aTime >= mUntilTime && (mUntilDone == null || mUntilDone.mDone);
+            return aFrame > mAfterFrame && aTime >= mUntilTime;
         }
 
         /// <summary>
@@ -68,15 +65,10 @@ namespace UnityEngine
             }
             mAfterFrame = aFrame;
             mUntilTime = 0;
-            mUntilDone = null;
             object tYielded = mRoutine.Current;
             if (tYielded is WaitForSeconds)
             {
                 mUntilTime = aTime + ((WaitForSeconds)tYielded).mSeconds;
-            }
-            else if (tYielded is Coroutine)
-            {
-                mUntilDone = (Coroutine)tYielded;
             }
         }
     }

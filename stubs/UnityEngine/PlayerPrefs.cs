@@ -1,6 +1,6 @@
 /*
  * Stand-in for Unity's PlayerPrefs: integer settings kept in playerprefs.txt (one "key=value" a
- * line) in the folder FilePath names, so they outlive the program. Save writes the file.
+ * line) beside the program, so they outlive it. Save writes the file.
  */
 using System;
 using System.Collections.Generic;
@@ -15,12 +15,6 @@ namespace UnityEngine
         private const string FileName = "playerprefs.txt";
 
         private static Dictionary<string, int> mInts;
-        private static string mLoadedFrom;
-
-        /// <summary>
-        /// The folder of the prefs file; a change makes the next access read that folder's file.
-        /// </summary>
-        public static string FilePath { get; set; } = AppContext.BaseDirectory;
 
         public static int GetInt(string aKey, int aDefaultValue)
         {
@@ -40,7 +34,6 @@ namespace UnityEngine
             {
                 tText.Append(tPair.Key).Append('=').Append(tPair.Value.ToString(CultureInfo.InvariantCulture)).Append('\n');
             }
-            Directory.CreateDirectory(FilePath);
             File.WriteAllText(GetFile(), tText.ToString());
         }
 
@@ -58,17 +51,16 @@ namespace UnityEngine
 
         private static string GetFile()
         {
-            return Path.Combine(FilePath, FileName);
+            return Path.Combine(AppContext.BaseDirectory, FileName);
         }
 
         private static Dictionary<string, int> GetInts()
         {
-            if (mInts != null && mLoadedFrom == FilePath)
+            if (mInts != null)
             {
                 return mInts;
             }
             mInts = new Dictionary<string, int>();
-            mLoadedFrom = FilePath;
             if (File.Exists(GetFile()))
             {
                 foreach (string tLine in File.ReadAllLines(GetFile()))
