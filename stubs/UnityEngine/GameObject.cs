@@ -92,11 +92,6 @@ namespace UnityEngine
             PlayerLoop.ActivityChanged(this, tWasActive);
         }
 
-        public T AddComponent<T>() where T : Component
-        {
-            return (T)AddComponent(typeof(T));
-        }
-
         /// <summary>
         /// On a scene object active in the hierarchy, a MonoBehaviour's Awake runs before this
         /// returns.
@@ -163,8 +158,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// An active scene object by name, or by a path of names with '/' (a leading '/' starts
-        /// at a root).
+        /// An active scene object by name.
         /// </summary>
         public static GameObject Find(string aName)
         {

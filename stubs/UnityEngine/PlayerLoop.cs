@@ -228,15 +228,9 @@ namespace UnityEngine
 
         internal static GameObject FindGameObject(string aName)
         {
-            bool tFromRoot = aName.StartsWith("/");
-            string[] tPath = aName.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            if (tPath.Length == 0)
-            {
-                return null;
-            }
             foreach (GameObject tNode in GetActiveSceneObjects())
             {
-                if (MatchesPath(tNode.transform, tPath, tFromRoot))
+                if (tNode.name == aName)
                 {
                     return tNode;
                 }
@@ -546,20 +540,6 @@ namespace UnityEngine
             {
                 AddTree(tChild.gameObject, aTree, aActiveOnly);
             }
-        }
-
-        private static bool MatchesPath(Transform aNode, string[] aPath, bool aFromRoot)
-        {
-            Transform tNode = aNode;
-            for (int i = aPath.Length - 1; i >= 0; i--)
-            {
-                if ((object)tNode == null || tNode.name != aPath[i])
-                {
-                    return false;
-                }
-                tNode = tNode.mParent;
-            }
-            return !aFromRoot || (object)tNode == null;
         }
     }
 
