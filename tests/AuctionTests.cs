@@ -138,6 +138,8 @@ namespace Tests
             Assert.Equal($"{Ctrl().GetCurBidName()} 斥￥{tPrice}巨资拍下该物品！", Text(tGame, "ui_auction_deal(Clone)/TextContent"));
             Assert.False(tPlayer.Inventory.ContainsKey(tFirst));
             Assert.Equal(6, tPlayer.Inventory.Count);
+            // The sold item's unused skill is gone, so it cannot re-open the bidding and sell again.
+            Assert.False(tGame.Host.Click("BtnSkill1"));
             Assert.Equal(tMoney + tPrice, tPlayer.GetMoney());
             Assert.Equal((tMoney + tPrice).ToString(), Text(tGame, "UICurrencyMoney/TextCount"));
 

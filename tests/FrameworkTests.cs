@@ -79,6 +79,9 @@ namespace Tests
             Assert.True(tTip == null && tSceneTip == null);
             Assert.Null(tGame.Find("ui_start(Clone)"));
             tGame.AssertNoErrors();
+
+            Assert.Null(tUI.OpenUI("UIUnregistered"));
+            Assert.Null(tUI.CreateUI("UIUnregistered"));
         }
 
 

@@ -147,6 +147,16 @@ namespace Tests
                 Assert.Empty(Bubbles());
                 Assert.True(tGame.Host.Click("ImgBGDate"));
             }
+
+            // Two customers within one greeting's two seconds: each bubble closes on its own.
+            string tDay = "如花欢迎您，有梦想谁都了不起！";
+            RunUntil(tGame, () => Bubbles().Count(b => b.text == tDay) == 2, 6.5f);
+            for (int i = 0; i < 60 && Bubbles().Any(b => b.text == tDay); i++)
+            {
+                Thread.Sleep(50);
+                tGame.Host.RunFrames(1);
+            }
+            Assert.DoesNotContain(Bubbles(), b => b.text == tDay);
         }
 
 

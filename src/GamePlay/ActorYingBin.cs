@@ -39,10 +39,12 @@ namespace GamePlay
             }
             // The bubble is placed once and does not follow the avatar.
             mTalkUI.SetPosition(mAvatar.transform.position);
+            // A later Talk replaces mTalkUI during the delay, so each call closes its own bubble.
+            UIMapTalkPop tTalkUI = mTalkUI;
             SetAnimation(1);
             await Task.Delay((int)(2.0f * 1000.0f));
             SetAnimation(0);
-            CSingleton<TUIManager>.GetSingleton().CloseUI(mTalkUI);
+            CSingleton<TUIManager>.GetSingleton().CloseUI(tTalkUI);
             mTalkUI = null;
         }
     }

@@ -274,7 +274,9 @@ namespace GamePlay
         private void Deal()
         {
             // Reached only from the closing countdown, where mIsBidding is already false. It sells
-            // the item for mCurPrice and leaves moving on to the next item to NextRound.
+            // the item for mCurPrice, ends the item's skill and leaves moving on to the next item
+            // to NextRound.
+            mIsCanUseSkill = false;
             CSingleton<Player>.GetSingleton().Inventory.Remove(mAuctionItemGUID);
             CSingleton<Player>.GetSingleton().AddMoney(mCurPrice);
             string tmpFinalBidName = CSingleton<AuctionManager>.GetSingleton().GetFinalBidName();

@@ -1,7 +1,9 @@
 /*
  * Caches atlas sprites and loaded assets after the first access. Initialize must run before any
  * other method, because it creates both dictionaries and loads the two atlases. After that,
- * GetSpriteInAtlas and GetResourceObject both store their results in the same dictionary.
+ * GetSpriteInAtlas, GetResourceObject and GetFullImgSprite all store their results in the same
+ * dictionary, atlas sprites under "atlas key:sprite name" and full-image sprites under
+ * "path:Sprite", so no two of them share a key.
  */
 using System.Collections.Generic;
 using TFramework;
@@ -28,11 +30,12 @@ namespace GamePlay
         {
             if (mAtlasDic.ContainsKey(aKey))
             {
-                if (!mLoadedResDic.ContainsKey(aSpriteName))
+                string tCacheKey = aKey + ":" + aSpriteName;
+                if (!mLoadedResDic.ContainsKey(tCacheKey))
                 {
-                    mLoadedResDic.Add(aSpriteName, mAtlasDic[aKey].GetSprite(aSpriteName));
+                    mLoadedResDic.Add(tCacheKey, mAtlasDic[aKey].GetSprite(aSpriteName));
                 }
-                return mLoadedResDic[aSpriteName] as Sprite;
+                return mLoadedResDic[tCacheKey] as Sprite;
             }
 
             return null;
@@ -57,10 +60,15 @@ namespace GamePlay
 
         public Sprite GetFullImgSprite(string path)
         {
-            var tex = GetResourceObject(path) as Texture2D;
-            // Makes a new Sprite from the whole texture on every call, with its pivot at
-            // Vector2.zero, the bottom-left corner.
-            return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
+            string tCacheKey = path + ":Sprite";
+            if (!mLoadedResDic.ContainsKey(tCacheKey))
+            {
+                var tex = GetResourceObject(path) as Texture2D;
+                // Makes the Sprite from the whole texture once per path, with its pivot at
+                // Vector2.zero, the bottom-left corner.
+                mLoadedResDic.Add(tCacheKey, Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero));
+            }
+            return mLoadedResDic[tCacheKey] as Sprite;
         }
     }
 }

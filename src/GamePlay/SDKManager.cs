@@ -17,6 +17,8 @@ namespace GamePlay
             return new LGAndroidRealName();
 #elif UNITY_IPHONE
             return new LGIOSRealName();
+#else
+            return null;
 #endif
         }
         private static IPersonalPrivacySetting GetPersonalPrivacyService()
@@ -25,6 +27,8 @@ namespace GamePlay
             return new LGAndroidPersonalPrivacySetting();
 #elif UNITY_IPHONE
             return new LGIOSPersonalPrivacySetting();
+#else
+            return null;
 #endif
         }
         #endregion

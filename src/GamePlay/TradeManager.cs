@@ -701,12 +701,17 @@ namespace GamePlay
                 }
                 else
                 {
-                    // Cuts stop at a count of −9, which leaves one tenth of OriginPayPrice.
-                    if (TradeData.AddPriceCount == -9)
+                    // Cuts stop at a count of −9, which leaves one tenth of OriginPayPrice. An
+                    // offer held down by the funds ceiling lies under its count's step, so the
+                    // count drops to the first step below the offer.
+                    do
                     {
-                        return false;
-                    }
-                    TradeData.AddPriceCount -= 1;
+                        if (TradeData.AddPriceCount == -9)
+                        {
+                            return false;
+                        }
+                        TradeData.AddPriceCount -= 1;
+                    } while (TradeData.OriginPayPrice * (10 + TradeData.AddPriceCount) / 10 >= TradeData.PayPrice);
                 }
                 // Ten-percent steps: OriginPayPrice 450 with a count of 2 gives 540, and a count
                 // of −9 gives 45. The result is then clamped to the funds ceiling.
@@ -730,12 +735,16 @@ namespace GamePlay
                 else
                 {
                     // In fixed-step mode, cuts stop once the offer is already at or below one step
-                    // of CommonDefine.IncreasePriceValue.
+                    // of CommonDefine.IncreasePriceValue. As above, an offer held down by the funds
+                    // ceiling drops to the first step below it.
                     if (TradeData.PayPrice <= CommonDefine.IncreasePriceValue)
                     {
                         return false;
                     }
-                    TradeData.AddPriceCount -= 1;
+                    do
+                    {
+                        TradeData.AddPriceCount -= 1;
+                    } while (TradeData.OriginPayPrice + CommonDefine.IncreasePriceValue * TradeData.AddPriceCount >= TradeData.PayPrice);
                 }
                 // Each step is IncreasePriceValue. With a step of 50, OriginPayPrice 450 and a
                 // count of 3 give an offer of 600.

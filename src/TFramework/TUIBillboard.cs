@@ -1,6 +1,7 @@
 /*
  * Turns the object every frame so its forward axis points at TargetCamera, using the camera's up
- * vector in Free mode and world up in LockYAxis mode; nothing moves while no camera is set.
+ * vector in Free mode; in LockYAxis mode it turns only about world up. Nothing moves while no
+ * camera is set.
  */
 using UnityEngine;
 
@@ -34,7 +35,11 @@ namespace TFramework
             }
             else if (Type == BillBoardType.LockYAxis)
             {
-                gameObject.transform.LookAt(TargetCamera.transform, Vector3.up);
+                // The camera is looked at from the object's own height, so the object turns only
+                // about the vertical axis.
+                Vector3 tTarget = TargetCamera.transform.position;
+                tTarget.y = gameObject.transform.position.y;
+                gameObject.transform.LookAt(tTarget, Vector3.up);
             }
         }
     }

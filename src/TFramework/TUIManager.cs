@@ -243,6 +243,8 @@ namespace TFramework
         public TUIBasePage OpenUI(string aUIKeyName, params object[] aParms)
         {
             UIPageUnit mPageUnit = CreatePageUnit(aUIKeyName, aParms);
+            if (mPageUnit == null)
+                return null;
             // Setting the flag after creation is enough because the unit is only queued and Update
             // reads it later. OnShow is not called on this path; only ShowUI calls it.
             mPageUnit.IsShowed = true;
@@ -259,7 +261,7 @@ namespace TFramework
         {
             // The page stays inactive and receives no OnUpdate until ShowUI is called on it after
             // the next Update.
-            return CreatePageUnit(aUIKeyName, aParms).UIPage;
+            return CreatePageUnit(aUIKeyName, aParms)?.UIPage;
         }
 
 
@@ -306,9 +308,11 @@ namespace TFramework
         public void CloseAll()
         {
             // Covers only live pages, so pages created since the last Update stay open. A page
-            // already closed is cleared and queued a second time.
+            // already closed is skipped, so it is cleared and queued only once.
             foreach (var aUnit in mListInitialized)
             {
+                if (aUnit.IsDeleted)
+                    continue;
                 aUnit.IsDeleted = true;
                 aUnit.UIPage.OnClear();
                 mListReadyToDel.Add(aUnit);

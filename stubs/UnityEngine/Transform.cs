@@ -194,7 +194,12 @@ namespace UnityEngine
         /// </summary>
         public void LookAt(Transform aTarget, Vector3 aWorldUp)
         {
-            Vector3 tDirection = aTarget.position - position;
+            LookAt(aTarget.position, aWorldUp);
+        }
+
+        public void LookAt(Vector3 aWorldPosition, Vector3 aWorldUp)
+        {
+            Vector3 tDirection = aWorldPosition - position;
             if (tDirection == Vector3.zero)
             {
                 return;

@@ -287,6 +287,7 @@ namespace GamePlay.UI
                     int.TryParse(val, out intVal);
                 }
                 CSingleton<TradeManager>.GetSingleton().ForceSetPayPrice(intVal);
+                mTextPayPrice.text = mTradeData.PayPrice.ToString();
             });
             // Advances the on-screen clock by one game minute per real second, starting one second
             // after the page opens. CancelInvoke in OnClickBtnBack is what stops it.
