@@ -74,7 +74,7 @@ namespace Hotfix.Rof
                 if( BitConverter.IsLittleEndian ) { Array.Reverse(rData, nOffset, 4); }
                 int val1 = (int)BitConverter.ToUInt32(rData, nOffset); nOffset += 4;
                 if( BitConverter.IsLittleEndian ) { Array.Reverse(rData, nOffset, 8); }
-                double val2 = (double)BitConverter.ToDouble(rData, nOffset); nOffset += 8;
+                double val2 = BitConverter.ToDouble(rData, nOffset); nOffset += 8;
                 State.Add( new NNKV(val1, val2) );
             }
             GoodsPool = new List<NNKV>();
@@ -85,7 +85,7 @@ namespace Hotfix.Rof
                 if( BitConverter.IsLittleEndian ) { Array.Reverse(rData, nOffset, 4); }
                 int val1 = (int)BitConverter.ToUInt32(rData, nOffset); nOffset += 4;
                 if( BitConverter.IsLittleEndian ) { Array.Reverse(rData, nOffset, 8); }
-                double val2 = (double)BitConverter.ToDouble(rData, nOffset); nOffset += 8;
+                double val2 = BitConverter.ToDouble(rData, nOffset); nOffset += 8;
                 GoodsPool.Add( new NNKV(val1, val2) );
             }
             SoulPool = new List<NNKV>();
@@ -96,7 +96,7 @@ namespace Hotfix.Rof
                 if( BitConverter.IsLittleEndian ) { Array.Reverse(rData, nOffset, 4); }
                 int val1 = (int)BitConverter.ToUInt32(rData, nOffset); nOffset += 4;
                 if( BitConverter.IsLittleEndian ) { Array.Reverse(rData, nOffset, 8); }
-                double val2 = (double)BitConverter.ToDouble(rData, nOffset); nOffset += 8;
+                double val2 = BitConverter.ToDouble(rData, nOffset); nOffset += 8;
                 SoulPool.Add( new NNKV(val1, val2) );
             }
 
@@ -134,12 +134,12 @@ namespace Hotfix.Rof
             for( int i = 0; i < mRowNum; ++i )
             {
                 if( BitConverter.IsLittleEndian ) { Array.Reverse(rTotalBuffer, nOffset, 4); }
-                int rowLen = (int)(uint)BitConverter.ToUInt32(rTotalBuffer, nOffset); 
+                int nID = (int)BitConverter.ToUInt32(rTotalBuffer, nOffset); 
                 if( BitConverter.IsLittleEndian ) { Array.Reverse(rTotalBuffer, nOffset, 4); }
                 RofCustomerRow data = new RofCustomerRow();
                 nOffset = data.ReadBody(rTotalBuffer, nOffset);
-                mIDMap.Add(rowLen, data);
-                mRowMap.Add(i, rowLen);
+                mIDMap.Add(nID, data);
+                mRowMap.Add(i, nID);
             }
         }
         

@@ -32,12 +32,12 @@ namespace Hotfix.Rof
             for( int i = 0; i < mRowNum; ++i )
             {
                 if( BitConverter.IsLittleEndian ) { Array.Reverse(rTotalBuffer, nOffset, 4); }
-                int rowLen = (int)(uint)BitConverter.ToUInt32(rTotalBuffer, nOffset); 
+                int nID = (int)BitConverter.ToUInt32(rTotalBuffer, nOffset); 
                 if( BitConverter.IsLittleEndian ) { Array.Reverse(rTotalBuffer, nOffset, 4); }
                 RofExampleRow data = new RofExampleRow();
                 nOffset = data.ReadBody(rTotalBuffer, nOffset);
-                mIDMap.Add(rowLen, data);
-                mRowMap.Add(i, rowLen);
+                mIDMap.Add(nID, data);
+                mRowMap.Add(i, nID);
             }
         }
         

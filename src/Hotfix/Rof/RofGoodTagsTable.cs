@@ -83,9 +83,9 @@ namespace Hotfix.Rof
             // kept.
             for (int i = 0; i < mColNum; i++)
             {
-                int nFormatLen = (int)(rTotalBuffer[nOffset]);
+                int nFormatLen = rTotalBuffer[nOffset];
                 nOffset += nFormatLen + 1;
-                int nDescLen = (int)(rTotalBuffer[nOffset]);
+                int nDescLen = rTotalBuffer[nOffset];
                 nOffset += nDescLen + 1;
             }
 

@@ -149,9 +149,9 @@ namespace Hotfix.Rof
             // twice per column. Example: lengths 3 and 5 advance the offset by 4 + 6 = 10.
             for (int i = 0; i < mColNum; i++)
             {
-                int nFormatLen = (int)(rTotalBuffer[nOffset]);
+                int nFormatLen = rTotalBuffer[nOffset];
                 nOffset += nFormatLen + 1;
-                int nDescLen = (int)(rTotalBuffer[nOffset]);
+                int nDescLen = rTotalBuffer[nOffset];
                 nOffset += nDescLen + 1;
             }
 
