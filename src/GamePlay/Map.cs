@@ -193,13 +193,13 @@ namespace GamePlay
             if ((direction == Vector3.right && curCameraPosX >= mData.RightBorderX))
             {
                 // At a border the camera is snapped to it, with y and z set to 0.
-                Main.GetSingleton().MainCamera.transform.position = new Vector3((float)(mData.RightBorderX), 0, 0);
+                Main.GetSingleton().MainCamera.transform.position = new Vector3(mData.RightBorderX, 0, 0);
                 return;
             }
 
             if ((direction == Vector3.left && curCameraPosX <= mData.LeftBorderX))
             {
-                Main.GetSingleton().MainCamera.transform.position = new Vector3((float)(mData.LeftBorderX), 0, 0);
+                Main.GetSingleton().MainCamera.transform.position = new Vector3(mData.LeftBorderX, 0, 0);
                 return;
             }
 
