@@ -62,7 +62,7 @@ namespace GamePlay
             if (mCurBidCount >= mMaxBidCount)
             {
                 //所有出价全部完成，进入成交环节
-                if (mElapseTimeToBid >= 5.0f)
+                if (mElapseTimeToBid >= CommonDefine.AuctionWaitTime)
                 {
                     mIsBidding = false;
                     NextBid();
@@ -84,7 +84,7 @@ namespace GamePlay
         /// </summary>
         public float GetCurBidProgress()
         {
-            return mElapseTimeToBid / 5.0f;
+            return mElapseTimeToBid / CommonDefine.AuctionWaitTime;
         }
 
         public void StartRound()

@@ -90,7 +90,7 @@ namespace GamePlay
         public void AddAuctionItems(ulong aItemGUID)
         {
             // The selection is capped at three; further calls are ignored and raise no event.
-            if (mListAuctionItems.Count >= 3)
+            if (mListAuctionItems.Count >= CommonDefine.AuctionOrderLimit)
                 return;
             mListAuctionItems.Add(aItemGUID);
             GlobalEvent.Dispatch(GlobalEventType.AUCTION_SELECT_READY_ITEM);
