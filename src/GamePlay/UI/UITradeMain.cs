@@ -5,7 +5,7 @@
  * ChangePayPrice, ForceSetPayPrice, UseSkill and TryToDeal. The page then reacts after a
  * one-second coroutine delay by re-reading the shared trade data. The face, the floating
  * stat-change tip and the role's shake come from comparing current stat values with the mLast*
- * snapshot and from the mRoleMoveDic state that OnUpdate steps each frame. A mask page blocks
+ * snapshot and from the mRoleMoveDir state that OnUpdate steps each frame. A mask page blocks
  * input while a reaction is pending, and OnClickBtnBack tears everything down.
  */
 using System;
@@ -31,7 +31,7 @@ namespace GamePlay.UI
         /// hides.
         /// </summary>
         private readonly int mOgNodeStateChangePos = 270;
-        private readonly int mTarGetNodeStateChangePos = 375;
+        private readonly int mTargetNodeStateChangePos = 375;
 
         /// <summary>
         /// One complete set of sprite names for the page. One instance is filled for day and one
@@ -188,7 +188,7 @@ namespace GamePlay.UI
         private bool mIsStateChangeMove;
         private RectTransform mRoleRect;
         private float RoleMoveHorDis = 0.1f;
-        private float RoleMoveVecDis = 0.1f;
+        private float RoleMoveVerDis = 0.1f;
         /// <summary>
         /// Counts remaining bound crossings in one shake. Each crossing decrements it, and when it
         /// reaches zero the shake stops and the value resets to 4 for the next shake.
@@ -200,7 +200,7 @@ namespace GamePlay.UI
         /// and 2 alternate as a vertical bob after a good change, and 3 and 4 alternate as a
         /// horizontal shake after a bad one.
         /// </summary>
-        private int mRoleMoveDic;
+        private int mRoleMoveDir;
 
         /// <summary>
         /// Blocking mask page. It is opened on first use, reused by later ShowMaskUI calls and
@@ -313,16 +313,16 @@ namespace GamePlay.UI
             mImgRoomBG.sprite = resourcesManager.GetFullImgSprite(tarRoomResource.BGRoom);
             mImgGuiTai.sprite = resourcesManager.GetFullImgSprite(tarRoomResource.GuiTai);
             mImgBgDialog.sprite = resourcesManager.GetFullImgSprite(tarRoomResource.DialogBG);
-            // The customer's Asset value selects the role prefab folder; with Asset 3 the day path
-            // is Role/Role3/prefab_role_3_big and the night path adds the _ye suffix.
-            var CustomerIndex = mTradeData.CustomerRof.Asset;
+            // The customer's Asset value selects the role prefab folder; with Asset 003 the day path
+            // is Role/Role003/prefab_role_003_big and the night path adds the _ye suffix.
+            var roleAsset = mTradeData.CustomerRof.Asset;
             if (mDayTime == EDayTime.Day)
             {
-                mRoleGameObject = Instantiate(resourcesManager.GetResourceObject($"Role/Role{ CustomerIndex }/prefab_role_{ CustomerIndex }_big") as GameObject);
+                mRoleGameObject = Instantiate(resourcesManager.GetResourceObject($"Role/Role{ roleAsset }/prefab_role_{ roleAsset }_big") as GameObject);
             }
             else
             {
-                mRoleGameObject = Instantiate(resourcesManager.GetResourceObject($"Role/Role{ CustomerIndex }/prefab_role_{ CustomerIndex }_big_ye") as GameObject);
+                mRoleGameObject = Instantiate(resourcesManager.GetResourceObject($"Role/Role{ roleAsset }/prefab_role_{ roleAsset }_big_ye") as GameObject);
             }
 
             // Passing false keeps the prefab's own local layout under RootRole instead of
@@ -509,57 +509,57 @@ namespace GamePlay.UI
         private void RefreshCustomerFace()
         {
             ECustomerState tarState = ECustomerState.CHANGGUI;
-            string strColor = string.Empty;
+            string strTip = string.Empty;
             // Example: snapshot XinQing 50 and live XinQing 45 while XinRenDu also rose. The two
-            // rise tests above fail, the XinQing fall test wins, and the result is SHENGQI with a
+            // rise tests below fail, the XinQing fall test wins, and the result is SHENGQI with a
             // red tip carrying 5; the XinRenDu change is not shown.
             if (mLastXinQing < mTradeData.XinQing)
             {
                 tarState = ECustomerState.GAOXING;
-                strColor = string.Format("<color=#28C828>心情+{0}</color>", Math.Abs(mTradeData.XinQing - mLastXinQing));
-                mRoleMoveDic = 1;
+                strTip = string.Format("<color=#28C828>心情+{0}</color>", Math.Abs(mTradeData.XinQing - mLastXinQing));
+                mRoleMoveDir = 1;
             }
             else if (mLastYuWang < mTradeData.YuWang)
             {
                 tarState = ECustomerState.GAOXING;
-                strColor = string.Format("<color=#28C828>欲望+{0}</color>", Math.Abs(mTradeData.YuWang - mLastYuWang));
-                mRoleMoveDic = 1;
+                strTip = string.Format("<color=#28C828>欲望+{0}</color>", Math.Abs(mTradeData.YuWang - mLastYuWang));
+                mRoleMoveDir = 1;
             }
             else if (mLastXinQing > mTradeData.XinQing)
             {
                 tarState = ECustomerState.SHENGQI;
-                strColor = string.Format("<color=#CC2727>心情-{0}</color>", Math.Abs(mTradeData.XinQing - mLastXinQing));
-                mRoleMoveDic = 3;
+                strTip = string.Format("<color=#CC2727>心情-{0}</color>", Math.Abs(mTradeData.XinQing - mLastXinQing));
+                mRoleMoveDir = 3;
             }
             else if (mLastYuWang > mTradeData.YuWang)
             {
                 tarState = ECustomerState.SHENGQI;
-                strColor = string.Format("<color=#CC2727>欲望-{0}</color>", Math.Abs(mTradeData.YuWang - mLastYuWang));
-                mRoleMoveDic = 3;
+                strTip = string.Format("<color=#CC2727>欲望-{0}</color>", Math.Abs(mTradeData.YuWang - mLastYuWang));
+                mRoleMoveDir = 3;
             }
             else if (mLastXinRenDu < mTradeData.XinRenDu)
             {
                 tarState = ECustomerState.QIEXI;
-                strColor = string.Format("<color=#28C828>信任+{0}</color>", Math.Abs(mTradeData.XinRenDu - mLastXinRenDu));
-                mRoleMoveDic = 1;
+                strTip = string.Format("<color=#28C828>信任+{0}</color>", Math.Abs(mTradeData.XinRenDu - mLastXinRenDu));
+                mRoleMoveDir = 1;
             }
             else if (mLastKongJu > mTradeData.KongJu)
             {
                 tarState = ECustomerState.QIEXI;
-                strColor = string.Format("<color=#CC2727>恐惧-{0}</color>", Math.Abs(mTradeData.KongJu - mLastKongJu));
-                mRoleMoveDic = 1;
+                strTip = string.Format("<color=#CC2727>恐惧-{0}</color>", Math.Abs(mTradeData.KongJu - mLastKongJu));
+                mRoleMoveDir = 1;
             }
             else if (mLastXinRenDu > mTradeData.XinRenDu)
             {
                 tarState = ECustomerState.SHIWANG;
-                strColor = string.Format("<color=#CC2727>信任-{0}</color>", Math.Abs(mTradeData.XinRenDu - mLastXinRenDu));
-                mRoleMoveDic = 3;
+                strTip = string.Format("<color=#CC2727>信任-{0}</color>", Math.Abs(mTradeData.XinRenDu - mLastXinRenDu));
+                mRoleMoveDir = 3;
             }
             else if (mLastKongJu < mTradeData.KongJu)
             {
                 tarState = ECustomerState.SHIWANG;
-                strColor = string.Format("<color=#28C828>恐惧+{0}</color>", Math.Abs(mTradeData.KongJu - mLastKongJu));
-                mRoleMoveDic = 3;
+                strTip = string.Format("<color=#28C828>恐惧+{0}</color>", Math.Abs(mTradeData.KongJu - mLastKongJu));
+                mRoleMoveDir = 3;
             }
 
             // Shows the chosen face and hides the rest; entries with the NONE key are left
@@ -579,9 +579,9 @@ namespace GamePlay.UI
                     item.Value.SetActive(true);
                 }
             }
-            if (!string.IsNullOrEmpty(strColor))
+            if (!string.IsNullOrEmpty(strTip))
             {
-                BuildStateChangeTip(strColor);
+                BuildStateChangeTip(strTip);
             }
         }
 
@@ -602,7 +602,7 @@ namespace GamePlay.UI
                 // Moves the tip up 50 units per second, frame-rate independent through
                 // Time.deltaTime.
                 mNodeStateChange.anchoredPosition = new Vector2(mNodeStateChange.anchoredPosition.x, mNodeStateChange.anchoredPosition.y + Time.deltaTime * 50);
-                if (mNodeStateChange.anchoredPosition.y >= mTarGetNodeStateChangePos)
+                if (mNodeStateChange.anchoredPosition.y >= mTargetNodeStateChangePos)
                 {
                     mIsStateChangeMove = false;
                     mNodeStateChange.gameObject.SetActive(false);
@@ -612,7 +612,7 @@ namespace GamePlay.UI
             // Each branch moves the role 2 units per second along one axis. Once the distance from
             // the origin passes 0.1, it spends one of the four crossings and reverses. On the last
             // crossing it snaps back to the origin and goes idle.
-            if (mRoleMoveDic == 3)
+            if (mRoleMoveDir == 3)
             {
                 mRoleRect.anchoredPosition = new Vector2(mRoleRect.anchoredPosition.x - Time.deltaTime * RoleShakeSpeed, 0);
                 if (RoleMoveHorDis < Math.Abs(mRoleRect.anchoredPosition.x))
@@ -620,17 +620,17 @@ namespace GamePlay.UI
                     RoleShakeTimes--;
                     if (RoleShakeTimes == 0)
                     {
-                        mRoleMoveDic = 0;
+                        mRoleMoveDir = 0;
                         RoleShakeTimes = 4;
                         mRoleRect.anchoredPosition = Vector2.zero;
                     }
                     else
                     {
-                        mRoleMoveDic = 4;
+                        mRoleMoveDir = 4;
                     }
                 }
             }
-            else if (mRoleMoveDic == 4)
+            else if (mRoleMoveDir == 4)
             {
                 mRoleRect.anchoredPosition = new Vector2(mRoleRect.anchoredPosition.x + Time.deltaTime * RoleShakeSpeed, 0);
                 if (RoleMoveHorDis < Math.Abs(mRoleRect.anchoredPosition.x))
@@ -638,50 +638,50 @@ namespace GamePlay.UI
                     RoleShakeTimes--;
                     if (RoleShakeTimes == 0)
                     {
-                        mRoleMoveDic = 0;
+                        mRoleMoveDir = 0;
                         RoleShakeTimes = 4;
                         mRoleRect.anchoredPosition = Vector2.zero;
                     }
                     else
                     {
-                        mRoleMoveDic = 3;
+                        mRoleMoveDir = 3;
                     }
                 }
             }
-            else if (mRoleMoveDic == 1)
+            else if (mRoleMoveDir == 1)
             {
                 mRoleRect.anchoredPosition = new Vector2(0, mRoleRect.anchoredPosition.y + Time.deltaTime * RoleShakeSpeed);
-                if (RoleMoveVecDis < Math.Abs(mRoleRect.anchoredPosition.y))
+                if (RoleMoveVerDis < Math.Abs(mRoleRect.anchoredPosition.y))
                 {
                     RoleShakeTimes--;
                     if (RoleShakeTimes == 0)
                     {
-                        mRoleMoveDic = 0;
+                        mRoleMoveDir = 0;
                         RoleShakeTimes = 4;
                         mRoleRect.anchoredPosition = Vector2.zero;
                     }
                     else
                     {
-                        mRoleMoveDic = 2;
+                        mRoleMoveDir = 2;
                     }
 
                 }
             }
-            else if (mRoleMoveDic == 2)
+            else if (mRoleMoveDir == 2)
             {
                 mRoleRect.anchoredPosition = new Vector2(0, mRoleRect.anchoredPosition.y - Time.deltaTime * RoleShakeSpeed);
-                if (RoleMoveVecDis < Math.Abs(mRoleRect.anchoredPosition.y))
+                if (RoleMoveVerDis < Math.Abs(mRoleRect.anchoredPosition.y))
                 {
                     RoleShakeTimes--;
                     if (RoleShakeTimes == 0)
                     {
-                        mRoleMoveDic = 0;
+                        mRoleMoveDir = 0;
                         RoleShakeTimes = 4;
                         mRoleRect.anchoredPosition = Vector2.zero;
                     }
                     else
                     {
-                        mRoleMoveDic = 1;
+                        mRoleMoveDir = 1;
                     }
                 }
             }
@@ -700,11 +700,11 @@ namespace GamePlay.UI
         {
             if (aSuccess)
             {
-                mRoleMoveDic = 1;
+                mRoleMoveDir = 1;
             }
             else
             {
-                mRoleMoveDic = 3;
+                mRoleMoveDir = 3;
             }
             ECustomerState tarState = ECustomerState.CHANGGUI;
             long payPrice = mTradeData.PayPrice;
@@ -772,7 +772,7 @@ namespace GamePlay.UI
         private void RefreshCustomerDialog(EDialogType aType, int aSkillIndex = 0)
         {
             var dialogStr = "看仔细了啊，我这可不是大路货，可别打了眼。您给<color=#FC0000>{0}</color>整就行，我赶时间。";
-            var dialogAry = mTradeData.Dialogs;
+            var dialogDic = mTradeData.Dialogs;
             switch (aType)
             {
                 case EDialogType.WAITING:
@@ -782,12 +782,12 @@ namespace GamePlay.UI
                 case EDialogType.DEALFAILLowYuWang:
                 case EDialogType.DEALFAILLowKongJu:
                 case EDialogType.DEALSUCCESS:
-                    var ls = dialogAry[aType];
+                    var ls = dialogDic[aType];
                     dialogStr = ls[UnityEngine.Random.Range(0, ls.Count)];
                     break;
                 case EDialogType.SKILLFAIL:
                 case EDialogType.SKILLSUCCESS:
-                    dialogStr = dialogAry[aType][aSkillIndex - 1];
+                    dialogStr = dialogDic[aType][aSkillIndex - 1];
                     break;
             }
             mTextDialog.text = string.Format(dialogStr, mTradeData.GoodsData.CunstomerPrice.ToString());
@@ -881,7 +881,7 @@ namespace GamePlay.UI
             CancelInvoke("HideEmployeeDialog");
             mRootEmployeeDialog.SetActive(true);
             var dialogStr = string.Empty;
-            var dialogAry = mTradeData.EmployeeDialogs;
+            var dialogDic = mTradeData.EmployeeDialogs;
             switch (aType)
             {
                 case EDialogType.DEALFAILLowPrice:
@@ -890,12 +890,12 @@ namespace GamePlay.UI
                 case EDialogType.DEALFAILLowYuWang:
                 case EDialogType.DEALFAILLowKongJu:
                 case EDialogType.DEALSUCCESS:
-                    var ls = dialogAry[aType];
+                    var ls = dialogDic[aType];
                     dialogStr = string.Format(ls[UnityEngine.Random.Range(0, ls.Count)], mTradeData.PayPrice.ToString());
                     break;
                 case EDialogType.SKILLFAIL:
                 case EDialogType.SKILLSUCCESS:
-                    dialogStr = dialogAry[aType][aSkillIndex - 1];
+                    dialogStr = dialogDic[aType][aSkillIndex - 1];
                     break;
             }
             mTextEmployeeDialog.text = dialogStr;
