@@ -33,8 +33,7 @@ namespace GamePlay.UI
         }
         private void Refresh()
         {
-            string str = $"{mStrPersonName} 斥￥{mDealPrice}巨资拍下该物品！";
-            mTextContent.text = str;
+            mTextContent.text = $"{mStrPersonName} 斥￥{mDealPrice}巨资拍下该物品！";
         }
         private void OnBtnClose()
         {

@@ -226,8 +226,7 @@ namespace GamePlay.UI
             mCurPriceScale.x = 1.5f;
             mCurPriceScale.y = 1.5f;
             ShowBidTips( price );
-            string str = $"{strName} 出价 {price} ,有没有人出更高的价格!!!";
-            RefreshSpeakContent( str );
+            RefreshSpeakContent( $"{strName} 出价 {price} ,有没有人出更高的价格!!!" );
         }
         private void ShowBidTips( int aPrice )
         {

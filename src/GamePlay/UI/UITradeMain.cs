@@ -487,8 +487,7 @@ namespace GamePlay.UI
                 item.transform.SetParent(mRootOS.transform, false);
                 var elemnet = item.GetComponent<UIElementBuffDesc>();
                 elemnet.AwakeElement();
-                var str = "别再多嘴，快点报价吧";
-                elemnet.SetData(itemBGSprite, str);
+                elemnet.SetData(itemBGSprite, "别再多嘴，快点报价吧");
                 elemnet.SetAutoDestorySelfDely(10);
                 Invoke("RemoveSelent", 10);
                 mBtnSkill1.interactable = false;
