@@ -780,11 +780,11 @@ namespace GamePlay
                     // The ratio is the product of two values over 10000, so 100 and 100 give 1.
                     // Values above 100 push the ratio past 1, and any chance of 100 or more always
                     // succeeds.
-                    tWillingToTradeRatio = (float)TradeData.XinQing * (float)TradeData.XinRenDu / (100 * 100);
+                    tWillingToTradeRatio = (float)TradeData.XinQing * TradeData.XinRenDu / (100 * 100);
                 }
                 else
                 {
-                    tWillingToTradeRatio = (float)TradeData.YuWang * (float)TradeData.KongJu / (100 * 100);
+                    tWillingToTradeRatio = (float)TradeData.YuWang * TradeData.KongJu / (100 * 100);
                 }
                 tSuccessProbability = (int)Mathf.Max(10,Mathf.Min(100, (TradeData.PayPrice * 100f / TradeData.GoodsData.CunstomerPrice))*tWillingToTradeRatio);
             }
