@@ -75,5 +75,5 @@ namespace TFramework
             return _instance;
         }
 
-    } /* calss MBSingleton */
+    } /* class MBSingleton */
 } /* namespace TFramework */
