@@ -1,5 +1,5 @@
 /*
- * Jobs 24 to 27: the auction, played as a person plays it, and the rules it rests on: at most three
+ * The auction, played as a person plays it, and the rules it rests on: at most three
  * queued items, one price-raising skill per item, and the end after the last item.
  */
 using System.Collections.Generic;

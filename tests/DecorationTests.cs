@@ -1,5 +1,5 @@
 /*
- * Jobs 32 to 35: decorating the shop, played as a person plays it, and the rules it rests on: a
+ * Decorating the shop, played as a person plays it, and the rules it rests on: a
  * unit that cannot be decorated gets no tip, each unit gets one tip, a style index outside the
  * sprites or already in use changes nothing.
  */

@@ -1,5 +1,5 @@
 /*
- * Jobs 28 to 31: the staff pages, played as a person plays them, and the rules they rest on: the
+ * The staff pages, played as a person plays them, and the rules they rest on: the
  * recruit list runs out, the major tabs filter the list, a show-type change is raised only when
  * the view changes.
  */

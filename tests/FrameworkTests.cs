@@ -1,5 +1,5 @@
 /*
- * Jobs 36, 37 and 39: the tables, the UI manager's page rules and the player's GUIDs and random
+ * The tables, the UI manager's page rules and the player's GUIDs and random
  * goods, on the running game.
  */
 using System.Collections.Generic;

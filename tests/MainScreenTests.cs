@@ -1,5 +1,5 @@
 /*
- * Jobs 9 to 13: the main screen, its clock and the cheat panel, played as a person plays them;
+ * The main screen, its clock and the cheat panel, played as a person plays them;
  * then the day and night hour bounds the clock and the greeter rest on.
  */
 using System.Linq;

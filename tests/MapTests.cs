@@ -1,5 +1,5 @@
 /*
- * Jobs 14 to 19 and 38: the map's customers and staff, scrolling, the trade notice and the pause,
+ * The map's customers and staff, scrolling, the trade notice and the pause,
  * played as a person plays them; then the seat and counter hand-out, the scroll borders and the
  * path step lengths.
  */

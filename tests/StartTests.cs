@@ -1,5 +1,5 @@
 /*
- * Jobs 1 to 8: the start screen, played as a person plays it. The SDK stand-in never verifies,
+ * The start screen, played as a person plays it. The SDK stand-in never verifies,
  * fails or limits anyone, so those answers are driven through the callbacks the game handed it.
  */
 using System;

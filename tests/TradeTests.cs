@@ -1,5 +1,5 @@
 /*
- * Jobs 20 to 23: haggling with a customer, played as a person plays it, and the rules the haggle
+ * Haggling with a customer, played as a person plays it, and the rules the haggle
  * rests on (the deal chance, the skills by day and by night, the offer steps, the reasons a deal
  * fails), driven through TradeManager on a trade opened from the map's trade tip.
  */
