@@ -24,11 +24,6 @@ namespace Tests
             return tGame;
         }
 
-        private static string Text(GameBoot aGame, string aPath)
-        {
-            return aGame.Find(aPath).GetComponent<TextMeshProUGUI>().text;
-        }
-
         private static int ListedItems(GameBoot aGame)
         {
             return aGame.Find("SVSelectItem/Viewport/Content").transform.childCount;
@@ -52,9 +47,9 @@ namespace Tests
             GameBoot tGame = OpenAuction(0);
 
             Assert.True(CSingleton<MapManager>.GetSingleton().GetPause());
-            Assert.Equal("100000", Text(tGame, "UICurrencyMoney/TextCount"));
+            Assert.Equal("100000", tGame.Text("UICurrencyMoney/TextCount"));
             Assert.Equal("qian", tGame.Find("UICurrencyMoney/ImgIcon").GetComponent<Image>().sprite.name);
-            Assert.Equal("100000", Text(tGame, "UICurrencyQiYun/TextCount"));
+            Assert.Equal("100000", tGame.Text("UICurrencyQiYun/TextCount"));
             Assert.Equal("qi", tGame.Find("UICurrencyQiYun/ImgIcon").GetComponent<Image>().sprite.name);
             Assert.Equal(7, ListedItems(tGame));
             Assert.Equal("goods_001", tGame.Find("Content/InventoryItemTemp(Clone)/ImgInventoryItem").GetComponent<Image>().sprite.name);
@@ -80,11 +75,11 @@ namespace Tests
 
             int tEval = Ctrl().GetCurItemEvaluate();
             Assert.True(tEval > 0);
-            Assert.Equal(RofManager.GetSingleton().GoodsTable.GetDataByID(1).Name, Text(tGame, "TextItemName"));
-            Assert.Equal("稀有度：" + CommonDefine.GoodsOrderDesc[0], Text(tGame, "TextOrder"));
-            Assert.Equal($"估价：{tEval}", Text(tGame, "TextEvaluate"));
-            Assert.Equal($"现价：{tEval}", Text(tGame, "TextCurPrice"));
-            Assert.Equal($"此件拍卖品的起拍价格为{tEval}，下面请开始竞拍", Text(tGame, "NodeSpeak/TextSpeakContent"));
+            Assert.Equal(RofManager.GetSingleton().GoodsTable.GetDataByID(1).Name, tGame.Text("TextItemName"));
+            Assert.Equal("稀有度：" + CommonDefine.GoodsOrderDesc[0], tGame.Text("TextOrder"));
+            Assert.Equal($"估价：{tEval}", tGame.Text("TextEvaluate"));
+            Assert.Equal($"现价：{tEval}", tGame.Text("TextCurPrice"));
+            Assert.Equal($"此件拍卖品的起拍价格为{tEval}，下面请开始竞拍", tGame.Text("NodeSpeak/TextSpeakContent"));
 
             List<int> tSteps = new List<int>();
             HashSet<string> tColors = new HashSet<string>();
@@ -96,19 +91,19 @@ namespace Tests
                 string tColor = $"{(int)System.Math.Round(tBar.color.r * 255)},{(int)System.Math.Round(tBar.color.g * 255)},{(int)System.Math.Round(tBar.color.b * 255)}";
                 Assert.Equal(tBar.fillAmount > 0.5f ? "93,203,163" : tBar.fillAmount > 0.2f ? "237,202,94" : "237,94,94", tColor);
                 tColors.Add(tColor);
-                int tShown = int.Parse(Text(tGame, "TextCurPrice").Substring(3));
+                int tShown = int.Parse(tGame.Text("TextCurPrice").Substring(3));
                 if (tShown == tPrice)
                     continue;
                 tSteps.Add(tShown - tPrice);
                 tPrice = tShown;
-                Assert.Equal($"{Ctrl().GetCurBidName()} 出价 {tPrice} ,有没有人出更高的价格!!!", Text(tGame, "NodeSpeak/TextSpeakContent"));
+                Assert.Equal($"{Ctrl().GetCurBidName()} 出价 {tPrice} ,有没有人出更高的价格!!!", tGame.Text("NodeSpeak/TextSpeakContent"));
                 Assert.Contains("TextBidPrice text \"" + tPrice + "\"", tGame.Host.Show());
                 if (tSteps.Count == 1)
                 {
                     Assert.True(tGame.Host.Click("BtnSkill1"));
                     tSteps.Add(tEval * 20 / 100);
                     tPrice += tEval * 20 / 100;
-                    Assert.Equal($"现价：{tPrice}", Text(tGame, "TextCurPrice"));
+                    Assert.Equal($"现价：{tPrice}", tGame.Text("TextCurPrice"));
                     Assert.False(tGame.Find("BtnSkill1").GetComponent<Button>().interactable);
                 }
             }
@@ -134,19 +129,19 @@ namespace Tests
 
             WaitForDeal(tGame);
             int tPrice = Ctrl().GetCurPrice();
-            Assert.Equal($"现价：{tPrice}", Text(tGame, "TextCurPrice"));
-            Assert.Equal($"{Ctrl().GetCurBidName()} 斥￥{tPrice}巨资拍下该物品！", Text(tGame, "ui_auction_deal(Clone)/TextContent"));
+            Assert.Equal($"现价：{tPrice}", tGame.Text("TextCurPrice"));
+            Assert.Equal($"{Ctrl().GetCurBidName()} 斥￥{tPrice}巨资拍下该物品！", tGame.Text("ui_auction_deal(Clone)/TextContent"));
             Assert.False(tPlayer.Inventory.ContainsKey(tFirst));
             Assert.Equal(6, tPlayer.Inventory.Count);
             // The sold item's unused skill is gone, so it cannot re-open the bidding and sell again.
             Assert.False(tGame.Host.Click("BtnSkill1"));
             Assert.Equal(tMoney + tPrice, tPlayer.GetMoney());
-            Assert.Equal((tMoney + tPrice).ToString(), Text(tGame, "UICurrencyMoney/TextCount"));
+            Assert.Equal((tMoney + tPrice).ToString(), tGame.Text("UICurrencyMoney/TextCount"));
 
             Assert.True(tGame.Host.Click("BtnClose"));
             Assert.Null(tGame.Find("ui_auction_deal(Clone)"));
-            Assert.Equal(RofManager.GetSingleton().GoodsTable.GetDataByID(2).Name, Text(tGame, "TextItemName"));
-            Assert.Equal($"现价：{Ctrl().GetCurItemEvaluate()}", Text(tGame, "TextCurPrice"));
+            Assert.Equal(RofManager.GetSingleton().GoodsTable.GetDataByID(2).Name, tGame.Text("TextItemName"));
+            Assert.Equal($"现价：{Ctrl().GetCurItemEvaluate()}", tGame.Text("TextCurPrice"));
 
             WaitForDeal(tGame);
             Assert.Equal(5, tPlayer.Inventory.Count);
@@ -241,7 +236,7 @@ namespace Tests
             Assert.Null(tGame.Find("NodeReadyItem1/ImgReadyItem1"));
             Assert.True(tGame.Host.Click("InventoryItemTemp(Clone)"));
             Assert.True(tGame.Host.Click("BtnStart"));
-            Assert.Equal(RofManager.GetSingleton().GoodsTable.GetDataByID(2).Name, Text(tGame, "TextItemName"));
+            Assert.Equal(RofManager.GetSingleton().GoodsTable.GetDataByID(2).Name, tGame.Text("TextItemName"));
             WaitForDeal(tGame);
             Assert.Equal(5, CSingleton<Player>.GetSingleton().Inventory.Count);
             tGame.AssertNoErrors();

@@ -25,12 +25,6 @@ namespace Tests
         }
 
 
-        private static string Text(GameBoot aGame, string aPath)
-        {
-            return aGame.Find(aPath).GetComponent<TextMeshProUGUI>().text;
-        }
-
-
         /// <summary>
         /// The names on the cards of the staff list, in order.
         /// </summary>
@@ -63,8 +57,8 @@ namespace Tests
             GameBoot tGame = OpenStaff();
 
             Assert.NotNull(tGame.Find("ui_employee_main(Clone)"));
-            Assert.Equal("100000", Text(tGame, "UICurrencyMoney/TextCount"));
-            Assert.Equal("100000", Text(tGame, "UICurrencyQiYun/TextCount"));
+            Assert.Equal("100000", tGame.Text("UICurrencyMoney/TextCount"));
+            Assert.Equal("100000", tGame.Text("UICurrencyQiYun/TextCount"));
             Assert.Null(tGame.Find("ui_employee_main(Clone)/BtnEmployeeInfo"));
             Assert.NotNull(tGame.Find("ui_employee_main(Clone)/BtnJobPlacement"));
             Assert.NotNull(tGame.Find("ui_employee_main(Clone)/BtnRecruit"));
@@ -92,11 +86,11 @@ namespace Tests
 
             Hotfix.Rof.RofEmployeeRow tRow = RofManager.GetSingleton().EmployeeTable.GetDataByID(10);
             Assert.Equal("guyuan_10", tGame.Find("ui_employee_info_detail(Clone)/NodeRotate/ImgCharacter").GetComponent<Image>().sprite.name);
-            Assert.Equal(tRow.Name, Text(tGame, "ui_employee_info_detail(Clone)/NodeRotate/TextName"));
-            Assert.Equal("典当师", Text(tGame, "NodeRotate/TextMajor"));
-            Assert.Equal($"￥{tRow.Salary}/天", Text(tGame, "NodeRotate/TextSalary"));
-            Assert.Equal("典当师", Text(tGame, "NodeRotate/TextJob"));
-            Assert.Equal(tRow.Des1, Text(tGame, "NodeRotate/TextDesc"));
+            Assert.Equal(tRow.Name, tGame.Text("ui_employee_info_detail(Clone)/NodeRotate/TextName"));
+            Assert.Equal("典当师", tGame.Text("NodeRotate/TextMajor"));
+            Assert.Equal($"￥{tRow.Salary}/天", tGame.Text("NodeRotate/TextSalary"));
+            Assert.Equal("典当师", tGame.Text("NodeRotate/TextJob"));
+            Assert.Equal(tRow.Des1, tGame.Text("NodeRotate/TextDesc"));
             Assert.NotNull(tGame.Find("ui_employee_info_detail(Clone)/NodeRotate/NodeLabel3"));
             Assert.Null(tGame.Find("ui_employee_info_detail(Clone)/NodeRotate/NodeLabel1"));
 
@@ -128,8 +122,8 @@ namespace Tests
             {
                 Assert.DoesNotContain("actor " + tActors[i], tGame.Host.Show());
                 Assert.True(tGame.Host.Click("BtnGainResumes"));
-                Assert.Equal(Name(tIDs[i]), Text(tGame, "ui_employee_recruit_success(Clone)/NodeRotate/TextName"));
-                Assert.Equal(tMajors[i], Text(tGame, "ui_employee_recruit_success(Clone)/NodeRotate/TextMajor"));
+                Assert.Equal(Name(tIDs[i]), tGame.Text("ui_employee_recruit_success(Clone)/NodeRotate/TextName"));
+                Assert.Equal(tMajors[i], tGame.Text("ui_employee_recruit_success(Clone)/NodeRotate/TextMajor"));
                 Assert.Equal("guyuan_" + tIDs[i], tGame.Find("ui_employee_recruit_success(Clone)/NodeRotate/ImgCharacter").GetComponent<Image>().sprite.name);
                 Assert.Contains("actor " + tActors[i], tGame.Host.Show());
                 Assert.Equal(tIDs[i], CSingleton<Player>.GetSingleton().GetAllEmployees()[2 + i].TableID);

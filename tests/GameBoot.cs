@@ -9,6 +9,7 @@ using System.IO;
 using System.Reflection;
 using GamePlay;
 using TFramework;
+using TMPro;
 using UnityEngine;
 using UnityPlayer;
 using Xunit;
@@ -64,6 +65,15 @@ namespace Tests
         {
             Transform tFound = Host.Find<Transform>(aPath, 0);
             return tFound == null ? null : tFound.gameObject;
+        }
+
+
+        /// <summary>
+        /// The text of the label found as Find finds it.
+        /// </summary>
+        public string Text(string aPath)
+        {
+            return Find(aPath).GetComponent<TextMeshProUGUI>().text;
         }
 
 

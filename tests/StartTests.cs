@@ -64,15 +64,15 @@ namespace Tests
             GameBoot tGame = GameBoot.Start(7f);
             tGame.Host.Click("BtnAgreeProtocol");
             tGame.Host.Click("BtnPlayGame");
-            Assert.Equal("请仔细阅读用户隐私协议条款，同意后再开始游戏", Text(tGame, "ui_tips(Clone)/NodeBG/TextContent"));
+            Assert.Equal("请仔细阅读用户隐私协议条款，同意后再开始游戏", tGame.Text("ui_tips(Clone)/NodeBG/TextContent"));
             Assert.NotNull(tGame.Find("ui_start(Clone)"));
             Assert.Null(tGame.Find("ui_main(Clone)"));
 
             tGame.Host.Click("BtnAgreeProtocol");
             tGame.Host.Click("BtnPlayGame");
             Assert.Null(tGame.Find("ui_start(Clone)"));
-            Assert.Equal("100000", Text(tGame, "ui_main(Clone)/MoneyTopBar/TextCount"));
-            Assert.Equal("100000", Text(tGame, "ui_main(Clone)/QiYunTopBar/TextCount"));
+            Assert.Equal("100000", tGame.Text("ui_main(Clone)/MoneyTopBar/TextCount"));
+            Assert.Equal("100000", tGame.Text("ui_main(Clone)/QiYunTopBar/TextCount"));
             Player tPlayer = Player.GetSingleton();
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7 }, tPlayer.Inventory.Values.Select(tItem => tItem.ID).OrderBy(tID => tID));
             Assert.Equal(new[] { 6, 10 }, tPlayer.GetAllEmployees().Select(tEmployee => tEmployee.TableID));
@@ -105,7 +105,7 @@ namespace Tests
             Assert.Null(tGame.Find("NodeDeviceID"));
             Tap(tGame, 0.2f);
             Assert.False(string.IsNullOrEmpty(Main.GetSingleton().DeviceID));
-            Assert.Equal("设备ID：" + Main.GetSingleton().DeviceID, Text(tGame, "NodeDeviceID/TextDeviceID"));
+            Assert.Equal("设备ID：" + Main.GetSingleton().DeviceID, tGame.Text("NodeDeviceID/TextDeviceID"));
         }
 
 
@@ -147,7 +147,7 @@ namespace Tests
             GameBoot tVerified = GameBoot.Start(7f);
             LGAbsRealName.GlobalRealNameSuccessCallback(true, null);
             tVerified.Host.RunFrames(3);
-            Assert.Equal("实名认证成功", Text(tVerified, "ui_tips(Clone)/NodeBG/TextContent"));
+            Assert.Equal("实名认证成功", tVerified.Text("ui_tips(Clone)/NodeBG/TextContent"));
             Assert.Equal(2, tVerified.Output.ToString().Split("是否实名").Length - 1);
         }
 
@@ -168,17 +168,11 @@ namespace Tests
             int tConfirmed = 0;
             TUIHelper.ShowDialog("确定吗", () => tConfirmed++);
             tGame.Host.RunFrames(1);
-            Assert.Equal("确定吗", Text(tGame, "ui_dialog(Clone)/TextContent"));
+            Assert.Equal("确定吗", tGame.Text("ui_dialog(Clone)/TextContent"));
             tGame.Host.Click("ui_dialog(Clone)/BtnConfirm");
             Assert.Equal(1, tConfirmed);
             Assert.Null(tGame.Find("ui_dialog(Clone)"));
             Assert.False(Application.IsQuitRequested);
-        }
-
-
-        private static string Text(GameBoot aGame, string aPath)
-        {
-            return aGame.Find(aPath).GetComponent<TextMeshProUGUI>().text;
         }
 
 
@@ -194,7 +188,7 @@ namespace Tests
 
         private static void ConfirmQuits(GameBoot aGame, string aText)
         {
-            Assert.Equal(aText, Text(aGame, "ui_dialog(Clone)/TextContent"));
+            Assert.Equal(aText, aGame.Text("ui_dialog(Clone)/TextContent"));
             Assert.False(Application.IsQuitRequested);
             Assert.True(aGame.Host.Click("ui_dialog(Clone)/BtnConfirm"));
             Assert.True(Application.IsQuitRequested);

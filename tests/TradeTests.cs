@@ -38,12 +38,6 @@ namespace Tests
         }
 
 
-        private static string Text(GameBoot aGame, string aName)
-        {
-            return aGame.Find(aName).GetComponent<TextMeshProUGUI>().text;
-        }
-
-
         /// <summary>
         /// Seeds Random so that its next roll of 1 to 100 is aRoll.
         /// </summary>
@@ -87,25 +81,25 @@ namespace Tests
             Assert.True(CSingleton<MapManager>.GetSingleton().GetPause());
             Assert.NotNull(tGame.Find($"RootRole/prefab_role_{tData.CustomerRof.Asset}_big(Clone)"));
 
-            Assert.Equal(tGoods.GoodsRof.Name, Text(tGame, "TextGoodsName"));
-            Assert.Equal(CommonDefine.GoodsOrderDesc[tGoods.Order], Text(tGame, "TextRare"));
+            Assert.Equal(tGoods.GoodsRof.Name, tGame.Text("TextGoodsName"));
+            Assert.Equal(CommonDefine.GoodsOrderDesc[tGoods.Order], tGame.Text("TextRare"));
             int tState = CommonDefine.GoodsStateValue.IndexOf(Trade.GetGoodsStateValue(tGoods.Durability));
-            Assert.Equal(CommonDefine.GoodsStateDesc[tState], Text(tGame, "TextZhuangTai"));
+            Assert.Equal(CommonDefine.GoodsStateDesc[tState], tGame.Text("TextZhuangTai"));
             for (int i = 0; i < 3; i++)
             {
                 string tTag = RofManager.GetSingleton().GoodsTagTable.GetDataByID(tGoods.GoodsRof.Type[i]).TagName;
-                Assert.Equal(tTag, Text(tGame, "NodeType/TextType" + (i + 1)));
+                Assert.Equal(tTag, tGame.Text("NodeType/TextType" + (i + 1)));
             }
-            Assert.Equal(tGoods.EmployeePrice.ToString(), Text(tGame, "TextGuJia"));
+            Assert.Equal(tGoods.EmployeePrice.ToString(), tGame.Text("TextGuJia"));
             Assert.Equal(tGoods.GoodsRof.Asset, tGame.Find("ImgGoodsIcon").GetComponent<Image>().sprite.name);
             Assert.Null(tGame.Find("ImgSoulIcon"));
 
-            Assert.Equal(tData.CustomerRof.Name, Text(tGame, "TextCustomerName"));
+            Assert.Equal(tData.CustomerRof.Name, tGame.Text("TextCustomerName"));
             Assert.Equal(tData.Buffs.Count, tGame.Find("RootState").transform.childCount);
-            Assert.False(string.IsNullOrEmpty(Text(tGame, "ui_trade_buff_item(Clone)/Text")));
-            Assert.Equal(string.Format(tData.Dialogs[EDialogType.WAITING][0], tGoods.CunstomerPrice), Text(tGame, "TextDialog"));
+            Assert.False(string.IsNullOrEmpty(tGame.Text("ui_trade_buff_item(Clone)/Text")));
+            Assert.Equal(string.Format(tData.Dialogs[EDialogType.WAITING][0], tGoods.CunstomerPrice), tGame.Text("TextDialog"));
             Assert.Equal(Math.Min(tGoods.CunstomerPrice, tGoods.EmployeePrice), tData.PayPrice);
-            Assert.Equal(tData.PayPrice.ToString(), Text(tGame, "TextPrice"));
+            Assert.Equal(tData.PayPrice.ToString(), tGame.Text("TextPrice"));
             tGame.AssertNoErrors();
         }
 
@@ -116,7 +110,7 @@ namespace Tests
             GameBoot tGame = OpenTrade(false);
             long tOffer = Data.PayPrice;
             Assert.True(tGame.Host.Click("BtnJia"));
-            Assert.Equal((tOffer + CommonDefine.IncreasePriceValue).ToString(), Text(tGame, "TextPrice"));
+            Assert.Equal((tOffer + CommonDefine.IncreasePriceValue).ToString(), tGame.Text("TextPrice"));
             Assert.True(tGame.Host.Click("BtnJian"));
             Assert.True(tGame.Host.Click("BtnJian"));
             Assert.Equal(tOffer - CommonDefine.IncreasePriceValue, Data.PayPrice);
@@ -125,7 +119,7 @@ namespace Tests
             Assert.True(tGame.Host.Type("InputFieldMoney", "321"));
             Assert.Equal(321, Data.PayPrice);
             Assert.True(tGame.Host.Click("BtnJia"));
-            Assert.Equal("421", Text(tGame, "TextPrice"));
+            Assert.Equal("421", tGame.Text("TextPrice"));
             tGame.AssertNoErrors();
         }
 
@@ -137,10 +131,10 @@ namespace Tests
             TradeManager.TradeDataClass tData = Data;
             NextRoll(51);
             Assert.True(tGame.Host.Click("BtnSkill2"));
-            Assert.Equal(tData.EmployeeDialogs[EDialogType.SKILLFAIL][1], Text(tGame, "TextEmployeeDialog"));
+            Assert.Equal(tData.EmployeeDialogs[EDialogType.SKILLFAIL][1], tGame.Text("TextEmployeeDialog"));
             tGame.Host.Wait(1.1f);
-            Assert.Equal(string.Format(tData.Dialogs[EDialogType.SKILLFAIL][1], tData.GoodsData.CunstomerPrice), Text(tGame, "TextDialog"));
-            Assert.Equal("别再多嘴，快点报价吧", Text(tGame, "RootOS/ui_trade_buff_item(Clone)/Text"));
+            Assert.Equal(string.Format(tData.Dialogs[EDialogType.SKILLFAIL][1], tData.GoodsData.CunstomerPrice), tGame.Text("TextDialog"));
+            Assert.Equal("别再多嘴，快点报价吧", tGame.Text("RootOS/ui_trade_buff_item(Clone)/Text"));
             for (int i = 1; i <= 4; i++)
                 Assert.False(tGame.Host.Click("BtnSkill" + i));
             tGame.Host.Wait(10f);
@@ -149,20 +143,20 @@ namespace Tests
 
             NextRoll(50);
             Assert.True(tGame.Host.Click("BtnSkill3"));
-            Assert.Equal(tData.EmployeeDialogs[EDialogType.SKILLSUCCESS][2], Text(tGame, "TextEmployeeDialog"));
+            Assert.Equal(tData.EmployeeDialogs[EDialogType.SKILLSUCCESS][2], tGame.Text("TextEmployeeDialog"));
             tGame.Host.Wait(1.1f);
-            Assert.Equal("<color=#28C828>信任+20</color>", Text(tGame, "NodeStateChange/TextStateChange"));
+            Assert.Equal("<color=#28C828>信任+20</color>", tGame.Text("NodeStateChange/TextStateChange"));
             Assert.NotNull(tGame.Find("RootRole/prefab_role_" + tData.CustomerRof.Asset + "_big(Clone)/role_" + tData.CustomerRof.Asset + "/qiexi"));
             Assert.Null(tGame.Find("changgui"));
-            Assert.Equal("120", Text(tGame, "TextState2"));
+            Assert.Equal("120", tGame.Text("TextState2"));
             tGame.Host.Wait(2.5f);
             Assert.Null(tGame.Find("NodeStateChange"));
 
             NextRoll(30);
             Assert.True(tGame.Host.Click("BtnSkill1"));
             tGame.Host.Wait(1.1f);
-            Assert.Equal(string.Format(tData.Dialogs[EDialogType.SKILLSUCCESS][0], tData.GoodsData.CunstomerPrice), Text(tGame, "TextDialog"));
-            Assert.Equal(tData.PayPrice.ToString(), Text(tGame, "TextPrice"));
+            Assert.Equal(string.Format(tData.Dialogs[EDialogType.SKILLSUCCESS][0], tData.GoodsData.CunstomerPrice), tGame.Text("TextDialog"));
+            Assert.Equal(tData.PayPrice.ToString(), tGame.Text("TextPrice"));
             Assert.False(tGame.Host.Click("BtnSkill4"));
             tGame.AssertNoErrors();
         }
@@ -188,9 +182,9 @@ namespace Tests
             Assert.Equal(tQiYun - tData.PayPrice, Owner.GetQiYun());
             Assert.Equal(tMoney, Owner.GetMoney());
             Assert.Equal(tItems, Owner.Inventory.Count);
-            Assert.Equal((tQiYun - tData.PayPrice).ToString(), Text(tGame, "CurrencyTopBar/TextCount"));
+            Assert.Equal((tQiYun - tData.PayPrice).ToString(), tGame.Text("CurrencyTopBar/TextCount"));
             tGame.Host.Wait(1.1f);
-            Assert.Equal(tData.Dialogs[EDialogType.DEALSUCCESS][0], Text(tGame, "TextDialog"));
+            Assert.Equal(tData.Dialogs[EDialogType.DEALSUCCESS][0], tGame.Text("TextDialog"));
             Assert.False(tGame.Host.Click("BtnConfirm"));
 
             tGame.Host.Wait(1f);
@@ -392,9 +386,9 @@ namespace Tests
             NextRoll(11);
             Assert.True(tGame.Host.Click("BtnConfirm"));
             Assert.Equal(tMoney, Owner.GetMoney());
-            Assert.Equal(string.Format(Data.EmployeeDialogs[EDialogType.DEALFAILLowXinRenDu][0], 1000), Text(tGame, "TextEmployeeDialog"));
+            Assert.Equal(string.Format(Data.EmployeeDialogs[EDialogType.DEALFAILLowXinRenDu][0], 1000), tGame.Text("TextEmployeeDialog"));
             tGame.Host.Wait(1.1f);
-            Assert.Equal("你水平这么洼，信不过，根本信不过！", Text(tGame, "TextDialog"));
+            Assert.Equal("你水平这么洼，信不过，根本信不过！", tGame.Text("TextDialog"));
             Assert.NotNull(tGame.Find("shengqi"));
             tGame.AssertNoErrors();
         }
